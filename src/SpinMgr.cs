@@ -1,0 +1,91 @@
+using System;
+using UnityEngine;
+
+public class SpinMgr
+{
+
+    /// <summary>
+    /// Free spins stack up to this cap; no timer runs once the cap is reached.
+    /// </summary>
+    private static int maxLuckDrawNum = 3;
+    /// <summary>
+    /// 最大时间
+    /// </summary>
+    /// <returns></returns>
+    static public float GetMaxFreeTime()
+    {
+        if (Global.gPlayerData.SpinRewardNum < maxLuckDrawNum)
+        {
+            int time = maxLuckDrawNum - Global.gPlayerData.SpinRewardNum;
+            if(time > 1) {
+                return Global.gPlayerData.SpinFreeTime + GameDefine.SPIN_MaxIntervalTimes * (time - 1);
+            }
+            return Global.gPlayerData.SpinFreeTime;
+        }
+        return -1;
+    }
+    /// <summary>
+    /// 增加时间，次数是离线的时间计算
+    /// </summary>
+    static public void RefreshTime()
+    {
+        if(Global.gPlayerData.SpinRewardNum >= maxLuckDrawNum)
+        {
+            return;
+        }
+        long beginTick = Global.gPlayerData.LastOffLineTime.Ticks;
+        long endTick = DateTime.Now.Ticks;
+    
+        // The offline gap is converted to whole seconds, since one DateTime tick is 100 ns.
+        int time = (int)((endTick - beginTick) / 10000000L);
+        long totalTime= GameDefine.SPIN_MaxIntervalTimes;
+        //  离线时间过长，计算出来了
+        if (beginTick > 0 && Global.gPlayerData.SpinRewardNum < maxLuckDrawNum && time > totalTime)
+        {
+
+            // One spin is added per full interval offline, and the leftover counts toward the next
+            // spin. For example, 2.5 intervals offline gives 2 spins and leaves half an interval
+            // on the timer.
+            Global.gPlayerData.SpinRewardNum += (int)Mathf.Floor(time / totalTime);
+            if (Global.gPlayerData.SpinRewardNum<maxLuckDrawNum)
+            {
+                Global.gPlayerData.SpinFreeTime = totalTime - (time % totalTime);
+              
+            }
+            else
+            {
+                Global.gPlayerData.SpinRewardNum = maxLuckDrawNum;
+                Global.gPlayerData.SpinFreeTime = 0;
+            }
+            EventManager.Trigger(EventEnum.RefreshSpinRedPoint);
+        }
+        else if (time < totalTime)
+        {
+            if (Global.gPlayerData.SpinFreeTime <= 0)
+            {
+                //  第一次初始化过来
+                Global.gPlayerData.SpinFreeTime = totalTime - time;
+            }
+            else if (Global.gPlayerData.SpinFreeTime > time)
+            {
+                Global.gPlayerData.SpinFreeTime = Global.gPlayerData.SpinFreeTime - time;
+            }
+            else
+            {
+                // The remaining wait was used up within the gap, so one spin is granted and a new
+                // full interval starts.
+                Global.gPlayerData.SpinRewardNum++;
+                if (Global.gPlayerData.SpinRewardNum >= maxLuckDrawNum)
+                {
+                    Global.gPlayerData.SpinRewardNum = maxLuckDrawNum;
+                    Global.gPlayerData.SpinFreeTime = 0;
+                }
+                else
+                {
+                    Global.gPlayerData.SpinFreeTime = totalTime;
+                }
+                EventManager.Trigger(EventEnum.RefreshSpinRedPoint);
+            }
+        }
+    }
+}
