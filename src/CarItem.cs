@@ -408,7 +408,7 @@ public class CarItem
                 EventManager.Trigger( EventEnum.RefreshPlayerLevelUp );
 
                 // The level-up page is shown only after the guide has finished.
-                if( (int)Global.gPlayerData.iGuideId >= (int)GuideType.End )
+                if( (int)Global.gPlayerData.iGuideId >= (int)GuideEnum.Complete )
                 {
                     PageMgr.ShowPage<UILevelUp>();
                     EventManager.Trigger( EventEnum.RefreshCarList );

@@ -212,7 +212,7 @@ public class PowerUpMgr
                 //如果有空位直接产出车盒
                 if (UIGameMain.Instance.m_MergeCarMgr.GetNoHaveCarsLength() > 0)
                 {
-                    UIGameMain.Instance.m_MergeCarMgr.CreateItem(data);
+                    UIGameMain.Instance.m_MergeCarMgr.CreateItem(data, null);
                 }
             }
         }

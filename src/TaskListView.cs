@@ -99,7 +99,7 @@ public class TaskListView : MonoBehaviour
 
     protected void getData()
     {
-        var list = TableMgr.GetInstance().GetTaskDescList();
+        var list = Game.TableMgr.GetInstance().GetTaskDescList();
 
         datas = list.FindAll(x => x.task_type == curType);
     }

@@ -1,0 +1,405 @@
+// Stand-in for Unity's UI (UnityEngine.UI), UnityEngine.Events and UnityEngine.EventSystems. Nothing
+// is drawn: graphics hold their values, and the EventSystem hands a click or a drag to the
+// handlers on the target object or on its nearest parent that has one, as Unity's ExecuteEvents do.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public abstract class UnityEventBase
+    {
+        public void RemoveAllListeners() { ListenerList.Clear(); }
+        internal abstract System.Collections.IList ListenerList { get; }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> m_Calls = new List<UnityAction>();
+        internal override System.Collections.IList ListenerList { get { return m_Calls; } }
+        public void AddListener(UnityAction call) { m_Calls.Add(call); }
+        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
+        public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
+        internal override System.Collections.IList ListenerList { get { return m_Calls; } }
+        public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
+        public void Invoke(T0 arg0) { foreach (var c in m_Calls.ToArray()) c(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        readonly List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
+        internal override System.Collections.IList ListenerList { get { return m_Calls; } }
+        public void AddListener(UnityAction<T0, T1> call) { m_Calls.Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { m_Calls.Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (var c in m_Calls.ToArray()) c(arg0, arg1); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+
+    public enum PointerInputButton { Left = 0, Right = 1, Middle = 2 }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public Vector3 worldPosition;
+        public Vector2 screenPosition;
+        public bool isValid { get { return gameObject != null; } }
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
+        public EventSystem currentInputModule { get; private set; }
+        public GameObject selectedObject { get; set; }
+        public bool used { get; private set; }
+        public void Use() { used = true; }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public int pointerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public GameObject rawPointerPress { get; set; }
+        public bool dragging { get; set; }
+        public bool eligibleForClick { get; set; }
+        public int clickCount { get; set; }
+        public float clickTime { get; set; }
+        public InputButton button { get; set; }
+        public Camera pressEventCamera { get { return Camera.main; } }
+        public Camera enterEventCamera { get { return Camera.main; } }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+
+    public static class ExecuteEvents
+    {
+        /// <summary>The target itself or its nearest parent with an active handler of type T.</summary>
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
+            {
+                if (Handlers<T>(t.gameObject).Any()) return t.gameObject;
+            }
+            return null;
+        }
+
+        static IEnumerable<T> Handlers<T>(GameObject go)
+        {
+            return go.GetComponents<Component>().Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)).Cast<T>();
+        }
+
+        public static GameObject ExecuteHierarchy<T>(GameObject root, Action<T> handler) where T : IEventSystemHandler
+        {
+            GameObject go = GetEventHandler<T>(root);
+            if (go != null)
+            {
+                foreach (T h in Handlers<T>(go).ToArray())
+                {
+                    try { handler(h); }
+                    catch (Exception e) { Engine.Report(e); }
+                }
+            }
+            return go;
+        }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem s_Current;
+        public static EventSystem current
+        {
+            get { return s_Current != null ? s_Current : (s_Current = FindObjectOfType<EventSystem>()); }
+            set { s_Current = value; }
+        }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject go) { currentSelectedGameObject = go; }
+        public bool IsPointerOverGameObject() { return false; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
+
+        void OnEnable() { if (s_Current == null) s_Current = this; }
+
+        static Vector2 ScreenPosition(GameObject go) { return go.transform.position; }
+
+        /// <summary>The host's tap: pointer down, up and click on the target. False while disabled.</summary>
+        public bool Click(GameObject target)
+        {
+            if (!isActiveAndEnabled || target == null || !target.activeInHierarchy) return false;
+            var data = new PointerEventData(this) { position = ScreenPosition(target), pressPosition = ScreenPosition(target), clickCount = 1 };
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            data.rawPointerPress = target;
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data))
+                ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            if (data.pointerPress != null) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
+            if (data.pointerPress != null && data.pointerPress.activeInHierarchy
+                && ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) == data.pointerPress)
+            {
+                ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(data.pointerPress, h => h.OnPointerClick(data));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The host's drag: down on the source, begin-drag, one drag moving by delta, end-drag and
+        /// drop with the pointer's raycast on the drop target (null for none), then pointer up.
+        /// </summary>
+        public bool Drag(GameObject source, GameObject dropTarget, Vector2 delta)
+        {
+            if (!isActiveAndEnabled || source == null || !source.activeInHierarchy) return false;
+            Vector2 start = ScreenPosition(source);
+            Vector2 end = dropTarget != null ? ScreenPosition(dropTarget) : start + delta;
+            if (dropTarget != null) delta = end - start;
+            var data = new PointerEventData(this) { position = start, pressPosition = start };
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = source, screenPosition = start };
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(source, h => h.OnPointerDown(data));
+            data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(source) ?? ExecuteEvents.GetEventHandler<IBeginDragHandler>(source);
+            if (data.pointerDrag != null)
+            {
+                data.dragging = true;
+                ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
+                data.delta = delta;
+                data.position = end;
+                data.pointerCurrentRaycast = new RaycastResult { gameObject = dropTarget, screenPosition = end };
+                ExecuteEvents.ExecuteHierarchy<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+                if (dropTarget != null) ExecuteEvents.ExecuteHierarchy<IDropHandler>(dropTarget, h => h.OnDrop(data));
+                ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
+                data.dragging = false;
+            }
+            if (data.pointerPress != null) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
+            return true;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] bool m_RaycastTarget = true;
+        [SerializeField] Material m_Material;
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public virtual void SetNativeSize() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+        [SerializeField] int m_FontSize = 14;
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+        public Font font { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool supportRichText { get; set; } = true;
+        public float preferredWidth { get { return m_Text.Length * m_FontSize * 0.6f; } }
+        public float preferredHeight { get { return m_FontSize * 1.2f; } }
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1f;
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite overrideSprite { get { return m_OverrideSprite ?? m_Sprite; } set { m_OverrideSprite = value; } }
+        Sprite m_OverrideSprite;
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public bool preserveAspect { get; set; }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] Graphic m_TargetGraphic;
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+        public Image image { get { return m_TargetGraphic as Image ?? GetComponent<Image>(); } set { m_TargetGraphic = value; } }
+        public virtual bool IsInteractable() { return m_Interactable; }
+        public virtual void Select() { }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff { get; set; }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
+        public Graphic graphic;
+        public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public ToggleGroup group { get; set; }
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                m_OnValueChanged.Invoke(value);
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            if (m_IsOn && group != null && !group.allowSwitchOff) return;
+            isOn = !isOn;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        [SerializeField] float m_Value;
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+        public RectTransform fillRect;
+        public RectTransform handleRect;
+        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
+        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
+        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; } }
+        public float normalizedValue
+        {
+            get { return m_MaxValue == m_MinValue ? 0f : (m_Value - m_MinValue) / (m_MaxValue - m_MinValue); }
+            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * value; }
+        }
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (m_WholeNumbers) v = Mathf.Round(v);
+                if (v == m_Value) return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [SerializeField] string m_Text = "";
+        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
+        public Text textComponent;
+        public Graphic placeholder;
+        public ContentType contentType { get; set; }
+        public int characterLimit { get; set; }
+        public bool isFocused { get; private set; }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                string v = value ?? "";
+                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+                if (v == m_Text) return;
+                m_Text = v;
+                if (textComponent != null) textComponent.text = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class BaseMeshEffect : UIBehaviour { }
+    public class Shadow : BaseMeshEffect
+    {
+        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
+        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
+        public bool useGraphicAlpha { get; set; } = true;
+    }
+    public class Outline : Shadow { }
+
+    public class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic { get; set; } = true;
+    }
+}
