@@ -49,6 +49,18 @@ public static class Sandbox
         return dir;
     }
 
+    /// <summary>Boots from a save made from a new player's data changed by setup (the save is input).</summary>
+    public static Host Boot(Action<PlayerData> setup)
+    {
+        string dir = NewDataDir();
+        Application.persistentDataPath = dir;
+        PlayerData data = new PlayerData();
+        data.InitData();
+        setup(data);
+        data.SaveData();
+        return Boot(dir);
+    }
+
     /// <summary>Boots the game on the data folder and waits until the main page is up.</summary>
     public static Host Boot(string dataDir = null)
     {
