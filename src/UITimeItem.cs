@@ -28,6 +28,7 @@ public class UITimeItem : UIPage
         m_CloseBtn = RegistBtnAndClick("CloseBtn", OnCloseClick);
 
         RegistCompent<Text>("TitleLabel").SetText("Time_Warp");
+        RegistCompent<UITimeItemListView>("ListView");
     }
 
     private void OnCloseClick(string obj)
