@@ -1,0 +1,106 @@
+using System;
+using Game;
+using UnityEngine;
+using Xunit;
+
+public class SpinSignInTests
+{
+    static void Tap(Host host, string path)
+    {
+        Assert.Equal("", host.Execute("tap " + path));
+    }
+
+    static bool IsOpen(string page)
+    {
+        return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived;
+    }
+
+    [Fact]
+    public void FreeSpinsRefill() { Sandbox.Run(RefillBody); }
+
+    static void RefillBody()
+    {
+        int interval = GameDefine.SPIN_MaxIntervalTimes;
+        Host host = Sandbox.Boot(d =>
+        {
+            d.iGuideId = GuideEnum.Complete;
+            d.iPlayerLv = 4;
+            d.SpinRewardNum = 0;
+            d.LastOffLineTime = DateTime.Now.AddSeconds(-2 * interval + 3);
+        });
+        Assert.Equal(1, Global.gPlayerData.SpinRewardNum);
+        Assert.NotNull(host.Find("rightTopNode/SpinBtn/spinRedPoint"));
+        host.Wait(3);
+        Assert.Equal(2, Global.gPlayerData.SpinRewardNum);
+        Assert.InRange(Global.gPlayerData.SpinFreeTime, interval - 2, interval);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SpinByVideoAndDiamonds() { Sandbox.Run(SpinBody); }
+
+    static void SpinBody()
+    {
+        Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iPlayerLv = 4; d.iOwnDiamond = 30; d.SpinRewardNum = 1; });
+        Tap(host, "rightTopNode/SpinBtn");
+        Assert.Contains("item06: 50 diamonds", host.Execute("screen"));
+        PlayerData data = Global.gPlayerData;
+        decimal money = data.nOwnMoney;
+        Tap(host, "UIWheelsurf/Button2");
+        host.Wait(2.5f);
+        Assert.Equal(0, data.SpinRewardNum);
+        Assert.Null(host.Find("spinRedPoint"));
+        int prize = (int)PageMgr.allPages["UISpinReward"].m_data;
+        HintDesc hint = TableMgr.GetInstance().GetHintDescList()[prize - 1];
+        switch ((SpinTypeEnum)hint.type)
+        {
+            case SpinTypeEnum.Time: Assert.InRange(data.nOwnMoney, money + 7200 * hint.num, money + 7200 * hint.num + 20); break;
+            case SpinTypeEnum.Box: Assert.Equal(hint.num, data.CacheCarDataList.Count); break;
+            case SpinTypeEnum.Speed: Assert.InRange(data.SpeedUpTime, hint.num - 3, hint.num); break;
+            case SpinTypeEnum.Reward: Assert.InRange(data.Money5Time, hint.num - 3, hint.num); break;
+            case SpinTypeEnum.Diamond: Assert.Equal(30 + hint.num, data.iOwnDiamond); break;
+        }
+        int diamonds = data.iOwnDiamond;
+        Tap(host, "UISpinReward/Button1");
+        Tap(host, "UIWheelsurf/Button1");
+        Assert.Equal(diamonds - 20, data.iOwnDiamond);
+        host.Wait(2.5f);
+        Tap(host, "UISpinReward/Button1");
+        data.iOwnDiamond = 19;
+        Tap(host, "UIWheelsurf/Button1");
+        Assert.Contains("Not enough diamonds", host.Execute("screen"));
+        Assert.Equal(19, data.iOwnDiamond);
+        Tap(host, "UIWheelsurf/infoBtn");
+        Assert.Contains("txt2: 25%", host.Execute("screen"));
+        Tap(host, "UIWheelInfo/CloseBtn");
+        Tap(host, "UIWheelsurf/CloseBtn");
+        Assert.True(IsOpen("UIScreenHint"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SignInDayByDay() { Sandbox.Run(SignInBody); }
+
+    static void SignInBody()
+    {
+        Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.signInDays = 1; d.signInTime = DateTime.Now.AddDays(-1); });
+        PlayerData data = Global.gPlayerData;
+        Assert.NotNull(host.Find("loginRedPoint"));
+        Tap(host, "leftTopNode/Btns/LoginBtn");
+        Tap(host, "UISignIn/doubleButton");
+        host.Wait(1);
+        Assert.Equal(20 + 20, data.iOwnDiamond);
+        Assert.Equal(2, data.signInDays);
+        Assert.Null(host.Find("loginRedPoint"));
+        Assert.Contains("(signInButton) disabled", host.Execute("screen"));
+        Tap(host, "UISignIn/CloseBtn");
+        data.signInTime = DateTime.Now.AddDays(-1);
+        Tap(host, "leftTopNode/Btns/LoginBtn");
+        decimal money = data.nOwnMoney;
+        Tap(host, "UISignIn/signInButton");
+        Assert.True(IsOpen("UIMoneyEffect"));
+        Assert.InRange(data.nOwnMoney, money + 5000, money + 5004);
+        Assert.Equal(3, data.signInDays);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
