@@ -75,7 +75,7 @@ public class UIGameMain : UIPage
 
     private float m_CurDropCarTime;
     private float m_CurCacheDataCarTime;
-    public bool IsCanRefreshCacheData;
+    public bool IsCanRefreshCacheData = true;
     private float m_MaxCacheDataCarTime = 1.0f;
     private readonly Color grayColor = new Color(1f, 1f, 1f, 0.7f);
     private readonly Vector3 dragScale = new Vector3(1.2f, 1.2f, 1.2f);

@@ -51,10 +51,11 @@ public class UIRecycle : UIPage
     
     private void OnEntryClick(string obj)
     {
-        // Removes the car, pays the table's sell_gold for its GunId, then raises DestoryCar so
-        // listeners update after removal.
+        // Reads the GunId before removing the car, pays the table's sell_gold for it, then raises
+        // DestoryCar so listeners update after removal.
+        int gunId = item.GunId;
         item.DestroyGun();
-        Global.gPlayerData.ChangeMoney(TableMgr.GetInstance().GetCarDesc(item.GunId).sell_gold);
+        Global.gPlayerData.ChangeMoney(TableMgr.GetInstance().GetCarDesc(gunId).sell_gold);
         
         EventManager.Trigger(EventEnum.DestoryCar);
         

@@ -1,6 +1,7 @@
 // Stand-in for Unity's runtime services: Time, Input (pointer state set by the host), Application,
 // Screen, SystemInfo, PlayerPrefs and JsonUtility (on a folder the host chooses), Debug (standard
-// output), Resources (blank placeholders for prefabs and art, real files for TextAsset), the blank
+// output), Resources (blank placeholders for prefabs and art, real files for TextAsset; a text file
+// at a prefab's path lists children the placeholder holds), the blank
 // asset types, Network and SceneManager (scene content registered by the host).
 using System;
 using System.Collections.Generic;
@@ -309,7 +310,13 @@ namespace UnityEngine
                 return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
             }
             string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(name, true, true);
+            if (type == typeof(GameObject) || type == typeof(Object))
+            {
+                var prefab = new GameObject(name, true, true);
+                // A text file beside a missing prefab lists children it holds before any Find, one path a line.
+                if (file != null) foreach (string line in File.ReadAllLines(file)) if (line.Trim().Length > 0) prefab.transform.Find(line.Trim());
+                return prefab;
+            }
             if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true, true).GetComponent(type);
             var blank = (Object)Activator.CreateInstance(type, true);
             blank.name = name;
