@@ -50,6 +50,8 @@ public class UIShop : UIPage
 			// tab switch can play the click sound twice.
 			toggleArr [i].onValueChanged.AddListener (ChangeValue); 
 		}
+		RegistCompent<UIShopCarListView> ("");
+		RegistCompent<UIShopOtherListView> ("");
 	}
 
 	void ChangeValue(bool isOn){
