@@ -118,6 +118,7 @@ public class UIEndFight : UIPage
         {
             return;
         }
+        PageMgr.ShowPage<UIAppraise>();
     }
     public override void Refresh()
     {

@@ -1,0 +1,135 @@
+using UnityEngine;
+using Xunit;
+
+public class RaceTests
+{
+    static PlayerData Data { get { return Global.gPlayerData; } }
+    static CarControl Car { get { return CarMgr.GetInstance().PlayerCar; } }
+    static bool Shown(string page) { return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived; }
+
+    static Host Boot(int level = 1)
+    {
+        return Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iMapLevel = level; });
+    }
+
+    /// <summary>Races for the given time, then leaves the road and waits out the ground check.</summary>
+    static void Fall(Host host, float run)
+    {
+        host.Execute("tap bottomNode/leftExpandNode/btnFight");
+        host.Wait(run);
+        host.Execute("collide exit MapRoot/1");
+        Assert.True(Car.isFly);
+        host.Wait(1.1f);
+    }
+
+    [Fact]
+    public void RaceStartsAfterTheCountdownAndSteers() { Sandbox.Run(StartBody); }
+    static void StartBody()
+    {
+        Host host = Boot();
+        host.Execute("tap bottomNode/leftExpandNode/btnFight");
+        Assert.True(Shown("UICountDown"));
+        Assert.Equal("input is off\n", host.Execute("tap TimeText"));
+        host.Wait(1.6f);
+        Assert.True(Shown("UIProgress") && Shown("UIFight") && GameInit.g_Init.IsPlay);
+        Vector3 start = Car.position;
+        host.Execute("press");
+        host.Wait(0.3f);
+        Assert.True(Car.isDrifting);
+        Assert.True(Car.position.x < start.x && Car.position.z < start.z);
+        host.Execute("release");
+        host.Wait(0.5f);
+        Assert.DoesNotContain("ProgressText: 0%", host.Execute("screen"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FallEndsOnTheFailedPage() { Sandbox.Run(FallBody); }
+    static void FallBody()
+    {
+        Host host = Boot(15);
+        Fall(host, 2);
+        Assert.True(Car.isDie);
+        Assert.False(Shown("UIResurgence"));
+        Assert.Contains("TitleText: Challenge Failed", host.Execute("screen"));
+        host.Execute("tap Group_V/RewardBtn");
+        host.Wait(0.5f);
+        Assert.True(Shown("UIGameMain") && !Shown("UIEndFight"));
+        Assert.Equal(NewMapRoad.Inst().GetOriginVector(), Car.position);
+        Assert.Equal(15, Data.iMapLevel);
+        Assert.Equal(1, Data.MapFailCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ReviveRebuildsTheRoadAndTimesOut() { Sandbox.Run(ReviveBody); }
+    static void ReviveBody()
+    {
+        Host host = Boot(15);
+        host.Execute("tap bottomNode/leftExpandNode/btnFight");
+        host.Wait(8);
+        host.Execute("collide exit MapRoot/7");
+        host.Wait(1.1f);
+        Assert.True(Shown("UIResurgence"));
+        host.Execute("tap ResurgenceBtn");
+        host.Wait(0.2f);
+        Assert.True(Shown("UICountDown") && !Shown("UIResurgence"));
+        Assert.Null(NewMapRoad.Inst().mapInfo.roadGrids[0].roadTrans);
+        Assert.Equal(NewMapRoad.Inst().GetOriginVector(), Car.position);
+        host.Wait(4);
+        Assert.True(GameInit.g_Init.IsPlay && !Car.isDie);
+        host.Execute("collide exit MapRoot/8");
+        host.Wait(1.1f);
+        Assert.True(Shown("UIResurgence"));
+        host.Wait(3.2f);
+        Assert.True(Shown("UIEndFight") && !Shown("UIResurgence"));
+        Assert.Contains("TitleText: Challenge Failed", host.Execute("screen"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FinishRaisesTheLevelOnceAndGrantsTheVideoReward() { Sandbox.Run(FinishBody); }
+    static void FinishBody()
+    {
+        Host host = Boot();
+        host.Execute("tap bottomNode/leftExpandNode/btnFight");
+        host.Wait(2);
+        host.Execute("collide enter zhongdian(Clone)");
+        Assert.True(Car.isFinish);
+        host.Wait(1.1f);
+        Assert.True(Shown("UIPlayEffect"));
+        host.Wait(2.4f);
+        Assert.Contains("MoneyText: x 5", host.Execute("screen"));
+        Assert.Equal(2, Data.iMapLevel);
+        host.Execute("tap Group_V/DoubleBtn");
+        host.Wait(3);
+        Assert.Equal(20 + 5 * 3, Data.iOwnDiamond);
+        Assert.Equal(2, Data.iMapLevel);
+        Assert.True(Shown("UIGameMain") && !Shown("UIEndFight"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RatingPromptGrantsOnce() { Sandbox.Run(RatingBody); }
+    static void RatingBody()
+    {
+        Host host = Boot();
+        Fall(host, 2);
+        host.Execute("tap Group_V/RewardBtn");
+        Assert.True(Shown("UIAppraise"));
+        host.Execute("tap main/noBtn");
+        Assert.False(Shown("UIAppraise"));
+        Assert.Equal(20, Data.iOwnDiamond);
+        Fall(host, 2);
+        host.Execute("tap Group_V/RewardBtn");
+        host.Execute("tap main/yesBtn");
+        host.Execute("tap yes/yesBtn");
+        Assert.Equal(220, Data.iOwnDiamond);
+        Assert.True(Data.isAppraise);
+        Fall(host, 2);
+        host.Execute("tap Group_V/RewardBtn");
+        Assert.False(Shown("UIAppraise"));
+        Assert.Equal(220, Data.iOwnDiamond);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
