@@ -76,6 +76,7 @@ public class UIGuideFight : UIPage
     public override void Active()
     {
         base.Active();
+        UIRoot.Instance.EnableEventSystem(true);
     }
 
     public override void Hide()
