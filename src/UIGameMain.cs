@@ -1065,7 +1065,7 @@ public class UIGameMain : UIPage
     Transform Light_Back_L;
     void onBtnMoney(string obj)
     {
-
+        PageMgr.ShowPage<UIExchange>();
     }
 
     void onBtnDiamond(string obj)
