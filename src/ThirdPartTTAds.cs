@@ -228,7 +228,6 @@ public class ThirdPartTTAds : MonoBehaviour
 
         if (m_FullScreenType == TTAdsLoadType.UnLoad)
         {
-            m_FullScreenType = TTAdsLoadType.StartLoad;
             LoadFullScreenVideoAndroid();
         }
         else
