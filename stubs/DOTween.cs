@@ -24,8 +24,6 @@ namespace DG.Tweening
         internal object target;
         public object id;
 
-        public bool IsActive() { return !killed; }
-        public bool IsPlaying() { return !killed; }
 
         public void Kill(bool complete = false)
         {
@@ -112,11 +110,6 @@ namespace DG.Tweening
 
     public abstract class Tweener : Tween { }
 
-    public sealed class Sequence : Tween
-    {
-        internal override void Capture() { }
-        internal override void Apply(float t) { }
-    }
 
     sealed class ValueTweener<T> : Tweener
     {
@@ -224,7 +217,6 @@ namespace DG.Tweening
                 (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t)));
         }
 
-        public static Sequence Sequence() { return Add(new Sequence()); }
 
         public static int Kill(object targetOrId, bool complete = false)
         {
@@ -238,12 +230,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            int n = s_Tweens.Count;
-            foreach (var t in s_Tweens.ToArray()) t.Kill(complete);
-            return n;
-        }
     }
 
     public static class TweenSettingsExtensions
@@ -269,24 +255,12 @@ namespace DG.Tweening
             return DOTween.Add(new PunchTweener(target, punch, duration, vibrato, elasticity));
         }
 
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
-        {
-            return DOTween.To(() => target.localScale, x => target.localScale = x, endValue, duration).SetTarget(target);
-        }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.To(() => target.position, x => target.position = x, endValue, duration).SetTarget(target);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
-        {
-            return DOTween.To(() => target.localPosition, x => target.localPosition = x, endValue, duration).SetTarget(target);
-        }
     }
 }

@@ -400,7 +400,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsNotSerialized || f.IsInitOnly) return false;
+            if (f.IsStatic || f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) return false;
             return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
         }
 

@@ -14,14 +14,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
-        public static float unscaledTime { get { return time; } }
         public static float realtimeSinceStartup { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float dt)
         {
@@ -33,15 +29,7 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-    }
 
     public static class Input
     {
@@ -61,27 +49,13 @@ namespace UnityEngine
 
         internal static void EndFrame() { s_LastPosition = s_Position; }
 
-        public static Vector3 mousePosition { get { return s_Position; } }
         public static bool GetMouseButton(int button) { return button == 0 && (s_Pressed || s_DownFrame == Time.frameCount); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_UpFrame == Time.frameCount; }
         public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool multiTouchEnabled { get; set; }
-        public static bool touchSupported { get { return true; } }
-        public static int touchCount { get { return GetMouseButton(0) || GetMouseButtonUp(0) ? 1 : 0; } }
-        public static Touch GetTouch(int index)
-        {
-            TouchPhase phase = GetMouseButtonDown(0) ? TouchPhase.Began : GetMouseButtonUp(0) ? TouchPhase.Ended
-                : s_Position != s_LastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { position = s_Position, deltaPosition = s_Position - s_LastPosition, phase = phase };
-        }
-        public static float GetAxis(string axis) { return 0f; }
     }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
@@ -94,21 +68,10 @@ namespace UnityEngine
     {
         /// <summary>The save folder; the host points it at its data folder.</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "data");
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         /// <summary>A setting: reachable unless the host or a test says otherwise.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
-        public static string version { get { return "1.0"; } }
-        public static string identifier { get { return "com.standin.game"; } }
-        public static string productName { get { return "Game"; } }
         /// <summary>Set by Quit; the host ends its run when it sees it.</summary>
         public static bool isQuitting { get; private set; }
 
@@ -119,29 +82,21 @@ namespace UnityEngine
             Engine.Broadcast("OnApplicationQuit");
         }
 
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class Screen
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get { return 320f; } }
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 
     public static class SystemInfo
     {
         public static string deviceModel { get { return "StandIn"; } }
-        public static string deviceName { get { return "StandIn"; } }
         public static string deviceUniqueIdentifier { get { return "standin-device"; } }
-        public static string operatingSystem { get { return "Android OS (stand-in)"; } }
-        public static int systemMemorySize { get { return 4096; } }
     }
 
     public struct NetworkPlayer
@@ -155,47 +110,6 @@ namespace UnityEngine
         public static NetworkPlayer player { get { return new NetworkPlayer(); } }
     }
 
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, string> s_Values;
-        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
-
-        static Dictionary<string, string> Values
-        {
-            get
-            {
-                if (s_Values == null)
-                {
-                    s_Values = File.Exists(FilePath)
-                        ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
-                        : new Dictionary<string, string>();
-                }
-                return s_Values;
-            }
-        }
-
-        static void Set(string key, string value) { Values[key] = value; Save(); }
-        static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
-
-        public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { string v = Get(key); return v == null ? defaultValue : int.Parse(v); }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key);
-            return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-        }
-        public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void Save()
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
-        }
-    }
 
     public static class JsonUtility
     {
@@ -213,22 +127,16 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static bool isDebugBuild { get { return false; } }
     }
 
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     /// <summary>Blank art: loads as an empty object named after its path.</summary>
@@ -264,24 +172,12 @@ namespace UnityEngine
         public Material(Material source) { m_Props = new Dictionary<string, object>(source.m_Props); name = source.name; }
         public Material(Shader shader) { }
         internal Material() { }
-        public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public string[] shaderKeywords { get; set; } = new string[0];
-        public void SetColor(string name, Color value) { m_Props[name] = value; }
-        public Color GetColor(string name) { object v; return m_Props.TryGetValue(name, out v) ? (Color)v : Color.white; }
         public void SetTexture(string name, Texture value) { m_Props[name] = value; }
-        public Texture GetTexture(string name) { object v; return m_Props.TryGetValue(name, out v) ? (Texture)v : null; }
-        public void SetFloat(string name, float value) { m_Props[name] = value; }
-        public float GetFloat(string name) { object v; return m_Props.TryGetValue(name, out v) ? (float)v : 0f; }
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
 
     public static class Resources
     {
@@ -331,55 +227,30 @@ namespace UnityEngine
             return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
         }
 
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest { asset = Load(path, type) };
-            request.Complete();
-            return request;
-        }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-        public static void UnloadAsset(Object asset) { }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
-    }
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
 
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> s_Content = new Dictionary<string, Action>();
         static string s_Pending;
         static AsyncOperation s_PendingOp;
-        static Scene s_Active;
 
         /// <summary>The host registers what each scene holds; loading it runs that content.</summary>
         public static void RegisterScene(string name, Action content) { s_Content[name] = content; }
 
         public static void LoadScene(string name) { LoadSceneAsync(name); }
-        public static void LoadScene(string name, LoadSceneMode mode) { LoadSceneAsync(name); }
         public static AsyncOperation LoadSceneAsync(string name)
         {
             s_Pending = name;
             s_PendingOp = new AsyncOperation { m_Progress = 0.9f };
             return s_PendingOp;
         }
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) { return LoadSceneAsync(name); }
-        public static Scene GetActiveScene() { return s_Active; }
 
         /// <summary>Runs on the frame after the load was asked for, as Unity loads scenes.</summary>
         internal static void LoadPending()
@@ -387,13 +258,11 @@ namespace UnityEngine.SceneManagement
             if (s_Pending == null) return;
             string name = s_Pending;
             var op = s_PendingOp;
-            if (!op.allowSceneActivation) return;
             s_Pending = null;
             foreach (var go in Engine.AllObjects())
             {
                 if (go.transform.parent == null && !go.m_KeepOnLoad) Engine.DestroyNow(go);
             }
-            s_Active = new Scene { name = name };
             Action content;
             if (s_Content.TryGetValue(name, out content)) content();
             else Debug.LogError("Scene '" + name + "' couldn't be loaded: the host registered no such scene");

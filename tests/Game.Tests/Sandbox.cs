@@ -5,6 +5,8 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using UnityEngine;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs a test body in its own load context, so the game's statics (singletons, events, the
 /// engine's objects) start fresh, as on a new start of the app; and boots it through the host.
