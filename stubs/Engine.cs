@@ -376,7 +376,7 @@ namespace UnityEngine
                     continue;
                 }
                 co.m_Waiting = y;
-                if (y == null || y is WaitForFixedUpdate) { co.m_Waiting = null; co.m_WaitUntil = Time.frameCount + 1; }
+                if (y == null) { co.m_Waiting = null; co.m_WaitUntil = Time.frameCount + 1; }
                 else if (y is WaitForSeconds ws) co.m_WaitUntil = Time.time + ws.m_Seconds;
                 return;
             }

@@ -46,20 +46,10 @@ namespace UnityEngine
         /// <summary>No geometry: the closest point is the collider's own position.</summary>
         public Vector3 ClosestPoint(Vector3 position) { return transform.position; }
     }
-    public class BoxCollider : Collider
-    {
-        public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
-    }
     public class MeshCollider : Collider
     {
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point;
-        public Vector3 normal;
-    }
 
     public class Collision
     {
@@ -72,7 +62,6 @@ namespace UnityEngine
         public GameObject gameObject { get; private set; }
         public Collider collider { get; private set; }
         public Transform transform { get { return gameObject.transform; } }
-        public ContactPoint[] contacts { get { return new[] { new ContactPoint { point = transform.position, normal = Vector3.up } }; } }
     }
 
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
@@ -154,10 +143,6 @@ namespace UnityEngine
         public void Stop() { m_Playing = false; }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-    }
 
     public class Animator : Behaviour
     {
@@ -253,8 +238,4 @@ namespace UnityEngine
 
     }
 
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
-    }
 }

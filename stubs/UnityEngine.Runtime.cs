@@ -15,14 +15,12 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
         }
     }
@@ -49,7 +47,6 @@ namespace UnityEngine
 
         internal static void EndFrame() { s_LastPosition = s_Position; }
 
-        public static bool GetMouseButton(int button) { return button == 0 && (s_Pressed || s_DownFrame == Time.frameCount); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_UpFrame == Time.frameCount; }
         public static bool GetKey(KeyCode key) { return false; }
@@ -160,17 +157,9 @@ namespace UnityEngine
     {
         public float length { get { return 1f; } }
     }
-    public class Font : Object { }
-    public class Mesh : Object { }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
     public class Material : Object
     {
         readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
-        public Material(Material source) { m_Props = new Dictionary<string, object>(source.m_Props); name = source.name; }
-        public Material(Shader shader) { }
         internal Material() { }
         public Vector2 mainTextureOffset { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
@@ -227,7 +216,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
     }
 }
 

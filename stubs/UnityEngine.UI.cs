@@ -55,8 +55,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
-        public EventSystem currentInputModule { get; private set; }
+        public BaseEventData(EventSystem eventSystem) { }
         public bool used { get; private set; }
         public void Use() { used = true; }
     }
@@ -80,15 +79,9 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
     public static class ExecuteEvents
     {
@@ -156,7 +149,7 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// The host's drag: down on the source, begin-drag, one drag moving by delta, end-drag and
-        /// drop with the pointer's raycast on the drop target (null for none), then pointer up.
+        /// with the pointer's raycast on the drop target (null for none), then pointer up.
         /// </summary>
         public bool Drag(GameObject source, GameObject dropTarget, Vector2 delta)
         {
@@ -177,7 +170,6 @@ namespace UnityEngine.EventSystems
                 data.position = end;
                 data.pointerCurrentRaycast = new RaycastResult { gameObject = dropTarget, screenPosition = end };
                 ExecuteEvents.ExecuteHierarchy<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
-                if (dropTarget != null) ExecuteEvents.ExecuteHierarchy<IDropHandler>(dropTarget, h => h.OnDrop(data));
                 ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
                 data.dragging = false;
             }
@@ -226,10 +218,6 @@ namespace UnityEngine.UI
         public Type type { get; set; }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
-    }
 
     public class Selectable : UIBehaviour
     {
@@ -309,7 +297,6 @@ namespace UnityEngine.UI
     public class Shadow : BaseMeshEffect
     {
     }
-    public class Outline : Shadow { }
 
     public class Mask : UIBehaviour
     {
