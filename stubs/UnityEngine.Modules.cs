@@ -46,10 +46,7 @@ namespace UnityEngine
         /// <summary>No geometry: the closest point is the collider's own position.</summary>
         public Vector3 ClosestPoint(Vector3 position) { return transform.position; }
     }
-    public class MeshCollider : Collider
-    {
-    }
-
+    public class MeshCollider : Collider { }
 
     public class Collision
     {

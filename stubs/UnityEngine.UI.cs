@@ -148,7 +148,7 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// The host's drag: down on the source, begin-drag, one drag moving by delta, end-drag and
+        /// The host's drag: down on the source, begin-drag, one drag moving by delta, end-drag
         /// with the pointer's raycast on the drop target (null for none), then pointer up.
         /// </summary>
         public bool Drag(GameObject source, GameObject dropTarget, Vector2 delta)
