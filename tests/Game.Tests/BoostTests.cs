@@ -6,16 +6,6 @@ using Xunit;
 
 public class BoostTests
 {
-    static void Tap(Host host, string path)
-    {
-        Assert.Equal("", host.Execute("tap " + path));
-    }
-
-    static bool IsOpen(string page)
-    {
-        return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived;
-    }
-
     static int CarsAndQueued()
     {
         return Global.gPlayerData.curItemCarId.Count(id => id > 0) + Global.gPlayerData.CacheCarDataList.Count;
@@ -29,14 +19,14 @@ public class BoostTests
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iOwnDiamond = 3; d.speedUp = new SpeedUp(2, 1); });
         host.Wait(1);
         Assert.Contains("btnSpeed/ShopText: X2", host.Execute("screen"));
-        Tap(host, "bottomNode/btnSpeed");
-        Tap(host, "UISpeed/DiamondBtn");
+        Sandbox.Tap(host, "bottomNode/btnSpeed");
+        Sandbox.Tap(host, "UISpeed/DiamondBtn");
         Assert.Equal(0, Global.gPlayerData.iOwnDiamond);
         Assert.InRange(Global.gPlayerData.SpeedUpTime, 149, 150);
-        Tap(host, "UISpeed/DiamondBtn");
+        Sandbox.Tap(host, "UISpeed/DiamondBtn");
         Assert.Contains("Not enough diamonds", host.Execute("screen"));
         Assert.Equal(0, Global.gPlayerData.iOwnDiamond);
-        Tap(host, "UISpeed/VideoBtn");
+        Sandbox.Tap(host, "UISpeed/VideoBtn");
         host.Wait(1.5f);
         Assert.InRange(Global.gPlayerData.SpeedUpTime, 297, 299);
         string screen = host.Execute("screen");
@@ -59,12 +49,12 @@ public class BoostTests
         Assert.InRange(Global.gPlayerData.FreeBonusTime, 290, 300);
         Global.gPlayerData.FreeBonusTime = 0.01f;
         host.Wait(0.1f);
-        Tap(host, "FreeCars");
+        Sandbox.Tap(host, "FreeCars");
         bool money = host.Execute("screen").Contains("DescLabel: 5x income");
         int cars = CarsAndQueued();
-        Tap(host, "UIFreeBonus/DiamondButton");
+        Sandbox.Tap(host, "UIFreeBonus/DiamondButton");
         Assert.Equal(20 - GameDefine.BuyFreeFounsDiamond, Global.gPlayerData.iOwnDiamond);
-        Assert.False(IsOpen("UIFreeBonus"));
+        Assert.False(Sandbox.IsOpen("UIFreeBonus"));
         Assert.True(money ? Global.gPlayerData.Money5Time >= 59 : CarsAndQueued() == cars + 4);
         Assert.Contains(money ? "5x income started!" : "Free car boxes are on the way!", host.Execute("screen"));
         Assert.Empty(Engine.Exceptions);
@@ -76,15 +66,15 @@ public class BoostTests
     static void TimeWarpBody()
     {
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iPlayerLv = 6; d.iOwnDiamond = 10; });
-        Tap(host, "leftTopNode/Btns/TimeBtn");
+        Sandbox.Tap(host, "leftTopNode/Btns/TimeBtn");
         string screen = host.Execute("screen");
         Assert.Contains("0/MoneyText: 7.20K", screen);
         Assert.Contains("3/titleText: Time Warp 8 hours", screen);
         decimal money = Global.gPlayerData.nOwnMoney;
-        Tap(host, "Content/0/Button");
+        Sandbox.Tap(host, "Content/0/Button");
         Assert.InRange(Global.gPlayerData.nOwnMoney, money + 7200, money + 7204);
         Assert.Equal(0, Global.gPlayerData.iOwnDiamond);
-        Tap(host, "Content/0/Button");
+        Sandbox.Tap(host, "Content/0/Button");
         Assert.Contains("Not enough diamonds", host.Execute("screen"));
         Assert.InRange(Global.gPlayerData.nOwnMoney, money + 7200, money + 7204);
         Assert.Empty(Engine.Exceptions);
@@ -100,9 +90,9 @@ public class BoostTests
         Assert.Contains("num: 2.88K", host.Execute("screen"));
         Assert.Equal(4, CarsAndQueued());
         decimal money = Global.gPlayerData.nOwnMoney;
-        Tap(host, "UIOfflineMoney/VideoBtn");
+        Sandbox.Tap(host, "UIOfflineMoney/VideoBtn");
         host.Wait(0.5f);
-        Assert.False(IsOpen("UIOfflineMoney"));
+        Assert.False(Sandbox.IsOpen("UIOfflineMoney"));
         Assert.InRange(Global.gPlayerData.nOwnMoney, money + 5760, money + 5780);
         host.Execute("quit");
         Assert.InRange((DateTime.Now - Global.gPlayerData.LastOffLineTime).TotalSeconds, 0, 2);
@@ -115,14 +105,14 @@ public class BoostTests
     static void FreeLevelUpBody()
     {
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iMaxLockedCarId = 7; d.iPlayerLv = 30; d.nOwnMoney = 1000000; });
-        for (int i = 0; i < 11 && !IsOpen("UIFreeUp"); i++) Tap(host, "bottomNode/btnOneKeyBuy");
-        Assert.True(IsOpen("UIFreeUp"));
+        for (int i = 0; i < 11 && !Sandbox.IsOpen("UIFreeUp"); i++) Sandbox.Tap(host, "bottomNode/btnOneKeyBuy");
+        Assert.True(Sandbox.IsOpen("UIFreeUp"));
         List<object> offer = (List<object>)PageMgr.allPages["UIFreeUp"].m_data;
         CarItem car = (CarItem)offer[1];
         int level = car.GunId;
-        Tap(host, "UIFreeUp/VideoButton");
+        Sandbox.Tap(host, "UIFreeUp/VideoButton");
         host.Wait(0.5f);
-        Assert.False(IsOpen("UIFreeUp"));
+        Assert.False(Sandbox.IsOpen("UIFreeUp"));
         Assert.Equal(level + (int)offer[0], car.GunId);
         Assert.Empty(Engine.Exceptions);
     }

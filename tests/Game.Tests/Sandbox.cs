@@ -71,4 +71,15 @@ public static class Sandbox
         host.Wait(2f);
         return host;
     }
+
+    /// <summary>Taps the path, which must hit an active object with input on.</summary>
+    public static void Tap(Host host, string path)
+    {
+        Xunit.Assert.Equal("", host.Execute("tap " + path));
+    }
+
+    public static bool IsOpen(string page)
+    {
+        return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived;
+    }
 }

@@ -5,16 +5,6 @@ using Xunit;
 
 public class SpinSignInTests
 {
-    static void Tap(Host host, string path)
-    {
-        Assert.Equal("", host.Execute("tap " + path));
-    }
-
-    static bool IsOpen(string page)
-    {
-        return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived;
-    }
-
     [Fact]
     public void FreeSpinsRefill() { Sandbox.Run(RefillBody); }
 
@@ -42,11 +32,11 @@ public class SpinSignInTests
     static void SpinBody()
     {
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iPlayerLv = 4; d.iOwnDiamond = 30; d.SpinRewardNum = 1; });
-        Tap(host, "rightTopNode/SpinBtn");
+        Sandbox.Tap(host, "rightTopNode/SpinBtn");
         Assert.Contains("item06: 50 diamonds", host.Execute("screen"));
         PlayerData data = Global.gPlayerData;
         decimal money = data.nOwnMoney;
-        Tap(host, "UIWheelsurf/Button2");
+        Sandbox.Tap(host, "UIWheelsurf/Button2");
         host.Wait(2.5f);
         Assert.Equal(0, data.SpinRewardNum);
         Assert.Null(host.Find("spinRedPoint"));
@@ -61,20 +51,20 @@ public class SpinSignInTests
             case SpinTypeEnum.Diamond: Assert.Equal(30 + hint.num, data.iOwnDiamond); break;
         }
         int diamonds = data.iOwnDiamond;
-        Tap(host, "UISpinReward/Button1");
-        Tap(host, "UIWheelsurf/Button1");
+        Sandbox.Tap(host, "UISpinReward/Button1");
+        Sandbox.Tap(host, "UIWheelsurf/Button1");
         Assert.Equal(diamonds - 20, data.iOwnDiamond);
         host.Wait(2.5f);
-        Tap(host, "UISpinReward/Button1");
+        Sandbox.Tap(host, "UISpinReward/Button1");
         data.iOwnDiamond = 19;
-        Tap(host, "UIWheelsurf/Button1");
+        Sandbox.Tap(host, "UIWheelsurf/Button1");
         Assert.Contains("Not enough diamonds", host.Execute("screen"));
         Assert.Equal(19, data.iOwnDiamond);
-        Tap(host, "UIWheelsurf/infoBtn");
+        Sandbox.Tap(host, "UIWheelsurf/infoBtn");
         Assert.Contains("txt2: 25%", host.Execute("screen"));
-        Tap(host, "UIWheelInfo/CloseBtn");
-        Tap(host, "UIWheelsurf/CloseBtn");
-        Assert.True(IsOpen("UIScreenHint"));
+        Sandbox.Tap(host, "UIWheelInfo/CloseBtn");
+        Sandbox.Tap(host, "UIWheelsurf/CloseBtn");
+        Assert.True(Sandbox.IsOpen("UIScreenHint"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -86,19 +76,19 @@ public class SpinSignInTests
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.signInDays = 1; d.signInTime = DateTime.Now.AddDays(-1); });
         PlayerData data = Global.gPlayerData;
         Assert.NotNull(host.Find("loginRedPoint"));
-        Tap(host, "leftTopNode/Btns/LoginBtn");
-        Tap(host, "UISignIn/doubleButton");
+        Sandbox.Tap(host, "leftTopNode/Btns/LoginBtn");
+        Sandbox.Tap(host, "UISignIn/doubleButton");
         host.Wait(1);
         Assert.Equal(20 + 20, data.iOwnDiamond);
         Assert.Equal(2, data.signInDays);
         Assert.Null(host.Find("loginRedPoint"));
         Assert.Contains("(signInButton) disabled", host.Execute("screen"));
-        Tap(host, "UISignIn/CloseBtn");
+        Sandbox.Tap(host, "UISignIn/CloseBtn");
         data.signInTime = DateTime.Now.AddDays(-1);
-        Tap(host, "leftTopNode/Btns/LoginBtn");
+        Sandbox.Tap(host, "leftTopNode/Btns/LoginBtn");
         decimal money = data.nOwnMoney;
-        Tap(host, "UISignIn/signInButton");
-        Assert.True(IsOpen("UIMoneyEffect"));
+        Sandbox.Tap(host, "UISignIn/signInButton");
+        Assert.True(Sandbox.IsOpen("UIMoneyEffect"));
         Assert.InRange(data.nOwnMoney, money + 5000, money + 5004);
         Assert.Equal(3, data.signInDays);
         Assert.Empty(Engine.Exceptions);
