@@ -15,7 +15,7 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal TweenCallback onUpdate, onComplete, onStart, onKill;
+        internal TweenCallback onUpdate, onComplete, onStart;
         internal float duration, delay, elapsed, overshoot = 1.70158f;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
@@ -36,10 +36,8 @@ namespace DG.Tweening
                 if (onComplete != null) onComplete();
             }
             killed = true;
-            if (onKill != null) onKill();
         }
 
-        public void Complete() { Kill(true); }
 
         internal void Startup()
         {
@@ -239,13 +237,10 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class ShortcutExtensions

@@ -83,17 +83,6 @@ namespace UnityEngine
             s_Objects.Add(go);
         }
 
-        internal static void Reset()
-        {
-            foreach (var go in AllObjects()) if (go.transform.parent == null) DestroyNow(go);
-            s_Objects.Clear();
-            s_Behaviours.Clear();
-            s_Coroutines.Clear();
-            s_Destroys.Clear();
-            s_Messages.Clear();
-            Exceptions.Clear();
-        }
-
         internal static void Report(Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
@@ -311,16 +300,6 @@ namespace UnityEngine
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var co in s_Coroutines.Where(c => ReferenceEquals(c.m_Owner, owner))) co.m_Stopped = true;
-        }
-
-        internal static IEnumerator DelayedInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            yield return new WaitForSeconds(time);
-            do
-            {
-                Invoke(owner, method, null);
-                if (repeat >= 0) yield return new WaitForSeconds(repeat);
-            } while (repeat >= 0);
         }
 
         static void RunCoroutines()

@@ -271,13 +271,7 @@ namespace UnityEngine
             if (routine == null) return null;
             return Engine.StartCoroutine(this, routine);
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = Engine.FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-        public void Invoke(string methodName, float time) { StartCoroutine(Engine.DelayedInvoke(this, methodName, time, -1f)); }
     }
 
     public class Transform : Component, IEnumerable
