@@ -27,17 +27,8 @@ namespace DG.Tweening
 
         public void Kill(bool complete = false)
         {
-            if (killed) return;
-            if (complete)
-            {
-                if (!started) Startup();
-                Apply(1f);
-                killed = true;
-                if (onComplete != null) onComplete();
-            }
             killed = true;
         }
-
 
         internal void Startup()
         {
@@ -216,13 +207,13 @@ namespace DG.Tweening
         }
 
 
-        public static int Kill(object targetOrId, bool complete = false)
+        public static int Kill(object targetOrId)
         {
             int n = 0;
             foreach (var t in s_Tweens.ToArray())
             {
                 if (t.killed || !(Equals(t.id, targetOrId) || Equals(t.target, targetOrId))) continue;
-                t.Kill(complete);
+                t.Kill();
                 n++;
             }
             return n;
