@@ -13,7 +13,6 @@ public class GameCenterManager
     const string CoinBoardId = "drift_coin";
 
     private static GameCenterManager g_Instance = null;
-    public GameCenterManager() { }
 
     public static GameCenterManager GetInstance()
     {

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Pages a horizontal scroll view one item at a time: a drag moves one page in its direction and
 /// centres that item. The pages are the visible items under Viewport/Content.
 /// </summary>
-public class UICenterOnChild : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+public class UICenterOnChild : MonoBehaviour, IDragHandler, IEndDragHandler
 {
     public Action startCallback;
     public Action dragEndCallback;
@@ -53,10 +53,6 @@ public class UICenterOnChild : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     {
         List<Transform> pages = GetPages();
         return pages.Count > 0 ? pages[m_CurrentPageIndex] : null;
-    }
-
-    public void OnBeginDrag(PointerEventData eventData)
-    {
     }
 
     public void OnDrag(PointerEventData eventData)

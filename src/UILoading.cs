@@ -6,8 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The loading page LoadingMgr.Start shows. It loads the sounds (each clip moves the progress on),
-/// starts the tutorial, then loads the game scene, whose GameInit closes this page. If the scene
-/// has not loaded when LoadingMgr's timeout runs out, the load is asked for again.
+/// starts the tutorial, then loads the game scene, whose GameInit closes this page.
 /// </summary>
 public class UILoading : UIPage
 {
@@ -69,22 +68,5 @@ public class UILoading : UIPage
         float progress = m_TotalNum > 0 ? (float)m_LoadedNum / m_TotalNum : 1f;
         m_ProgressSlider.value = progress;
         m_ProgressText.text = Mathf.FloorToInt(progress * 100) + "%";
-    }
-
-    private void LoadSceneTimeOut()
-    {
-        LoadingMgr.Inst.StartCoroutine(LoadScene());
-    }
-
-    public override void Active()
-    {
-        base.Active();
-        EventManager.Add(EventEnum.LoadSceneTimeOut, LoadSceneTimeOut);
-    }
-
-    public override void Hide()
-    {
-        base.Hide();
-        EventManager.Remove(EventEnum.LoadSceneTimeOut, LoadSceneTimeOut);
     }
 }

@@ -34,10 +34,8 @@ public enum UITopMode
 /// </summary>
 public class UIPage
 {
-    public string name;
     public UIType type;
     public UIMode mode;
-    public UICollider collider;
     public UITopMode topmode = UITopMode.None;
     public string uiPath;
     public object m_data;
@@ -50,8 +48,6 @@ public class UIPage
     {
         this.type = type;
         this.mode = mode;
-        this.collider = collider;
-        name = GetType().Name;
     }
 
     public bool isActived

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class VerticalScrollMove : MonoBehaviour
 {
-    public float itemHeight = 150f;
+    private const float ItemHeight = 150f;
 
     private List<ItemCell> m_Cells = new List<ItemCell>();
 
@@ -20,7 +20,7 @@ public class VerticalScrollMove : MonoBehaviour
             GameObject row = Instantiate(template, template.transform.parent);
             row.name = i.ToString();
             row.SetActive(true);
-            (row.transform as RectTransform).anchoredPosition = new Vector2(0, -i * itemHeight);
+            (row.transform as RectTransform).anchoredPosition = new Vector2(0, -i * ItemHeight);
             T cell = new T();
             cell.Init(row);
             m_Cells.Add(cell);

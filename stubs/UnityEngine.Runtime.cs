@@ -236,7 +236,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string name)
         {
             s_Pending = name;
-            s_PendingOp = new AsyncOperation { m_Progress = 0.9f };
+            s_PendingOp = new AsyncOperation();
             return s_PendingOp;
         }
 
@@ -254,7 +254,7 @@ namespace UnityEngine.SceneManagement
             Action content;
             if (s_Content.TryGetValue(name, out content)) content();
             else Debug.LogError("Scene '" + name + "' couldn't be loaded: the host registered no such scene");
-            op.Complete();
+            op.isDone = true;
         }
     }
 }
