@@ -73,7 +73,7 @@ public class Host
                 return SendInput(args, 3, go => EventSystem.current.Drag(go, null, new Vector2(dx, 0)));
             case "press":
             case "release":
-                Input.SetPointer(args[0] == "press", new Vector3(Screen.width / 2, Screen.height / 2, 0));
+                Input.SetPointer(args[0] == "press");
                 Engine.Tick(FrameTime);
                 return "";
             case "collide":

@@ -43,7 +43,6 @@ namespace UnityEngine
             RunCoroutines();
             s_EndOfFrame = false;
             ProcessDestroys();
-            Input.EndFrame();
         }
 
         /// <summary>Sends a message to every live behaviour (OnApplicationPause, Focus, Quit...).</summary>

@@ -1,8 +1,8 @@
-// Stand-in for Unity's runtime services: Time, Input (pointer state set by the host), Application,
-// Screen, SystemInfo, PlayerPrefs and JsonUtility (on a folder the host chooses), Debug (standard
-// output), Resources (blank placeholders for prefabs and art, real files for TextAsset; a text file
-// at a prefab's path lists children the placeholder holds), the blank
-// asset types, Network and SceneManager (scene content registered by the host).
+// Stand-in for Unity's runtime services: Time, Input (pointer state set by the host), Application
+// (its save folder chosen by the host), Screen, SystemInfo, JsonUtility, Debug (standard output),
+// Resources (blank placeholders for prefabs and art, real files for TextAsset; a text file at a
+// prefab's path lists children the placeholder holds), the blank asset types, Network and
+// SceneManager (scene content registered by the host).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,27 +25,20 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
-
-
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
         static bool s_Pressed;
         static int s_DownFrame = -1, s_UpFrame = -1;
-        static Vector3 s_Position;
-        static Vector3 s_LastPosition;
 
-        /// <summary>The host's pointer: pressed or not, at a screen position.</summary>
-        public static void SetPointer(bool pressed, Vector3 position)
+        /// <summary>The host's pointer: pressed or not.</summary>
+        public static void SetPointer(bool pressed)
         {
             if (pressed && !s_Pressed) s_DownFrame = Time.frameCount + 1;
             if (!pressed && s_Pressed) s_UpFrame = Time.frameCount + 1;
             s_Pressed = pressed;
-            s_Position = position;
         }
-
-        internal static void EndFrame() { s_LastPosition = s_Position; }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_UpFrame == Time.frameCount; }
@@ -107,27 +100,18 @@ namespace UnityEngine
         public static NetworkPlayer player { get { return new NetworkPlayer(); } }
     }
 
-
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
         public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), s_Options); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions { IncludeFields = true, WriteIndented = prettyPrint });
-        }
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
-        public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, s_Options); }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
 
@@ -159,23 +143,20 @@ namespace UnityEngine
     }
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
         internal Material() { }
         public Vector2 mainTextureOffset { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public string[] shaderKeywords { get; set; } = new string[0];
-        public void SetTexture(string name, Texture value) { m_Props[name] = value; }
+        public void SetTexture(string name, Texture value) { }
     }
-
 
     public static class Resources
     {
         /// <summary>Where the data files under src/Resources are copied with the build.</summary>
-        public static string RootPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type type)
         {
@@ -190,19 +171,18 @@ namespace UnityEngine
         static Object Create(string path, Type type)
         {
             string file = FindFile(path);
-            if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
+            if (type == typeof(TextAsset))
             {
                 return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
             }
             string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(GameObject) || type == typeof(Object))
+            if (type == typeof(GameObject))
             {
                 var prefab = new GameObject(name, true, true);
                 // A text file beside a missing prefab lists children it holds before any Find, one path a line.
                 if (file != null) foreach (string line in File.ReadAllLines(file)) if (line.Trim().Length > 0) prefab.transform.Find(line.Trim());
                 return prefab;
             }
-            if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true, true).GetComponent(type);
             var blank = (Object)Activator.CreateInstance(type, true);
             blank.name = name;
             return blank;
@@ -215,14 +195,11 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
         }
-
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-
-
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> s_Content = new Dictionary<string, Action>();
