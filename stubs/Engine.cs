@@ -90,7 +90,7 @@ namespace UnityEngine
         }
 
         #region Messages
-        internal static MethodInfo FindMethod(Type type, string name, int argCount = -1)
+        static MethodInfo FindMethod(Type type, string name, int argCount)
         {
             string key = type.FullName + ":" + name + ":" + argCount;
             MethodInfo found;
@@ -98,7 +98,7 @@ namespace UnityEngine
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                found = t.GetMethods(flags).FirstOrDefault(m => m.Name == name && (argCount < 0 || m.GetParameters().Length == argCount));
+                found = t.GetMethods(flags).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
                 if (found != null) break;
             }
             s_Methods[key] = found;
@@ -114,13 +114,7 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                var ps = m.GetParameters();
-                var converted = new object[args.Length];
-                for (int i = 0; i < args.Length; i++)
-                {
-                    converted[i] = args[i] is string s && ps[i].ParameterType != typeof(string) ? Convert.ChangeType(s, ps[i].ParameterType) : args[i];
-                }
-                object r = m.Invoke(c, converted);
+                object r = m.Invoke(c, args);
                 if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             catch (Exception e)
