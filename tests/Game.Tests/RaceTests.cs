@@ -91,7 +91,7 @@ public class RaceTests
     public void FinishRaisesTheLevelOnceAndGrantsTheVideoReward() { Sandbox.Run(FinishBody); }
     static void FinishBody()
     {
-        Host host = Boot();
+        Host host = Boot(50);
         host.Execute("tap bottomNode/leftExpandNode/btnFight");
         host.Wait(2);
         host.Execute("collide enter zhongdian(Clone)");
@@ -99,13 +99,17 @@ public class RaceTests
         host.Wait(1.1f);
         Assert.True(Shown("UIPlayEffect"));
         host.Wait(2.4f);
-        Assert.Contains("MoneyText: x 5", host.Execute("screen"));
-        Assert.Equal(2, Data.iMapLevel);
+        Assert.Contains("MoneyText: x 9", host.Execute("screen"));
+        Assert.Equal(51, Data.iMapLevel);
         host.Execute("tap Group_V/DoubleBtn");
         host.Wait(3);
-        Assert.Equal(20 + 5 * 3, Data.iOwnDiamond);
-        Assert.Equal(2, Data.iMapLevel);
+        Assert.Equal(20 + 9 * 3, Data.iOwnDiamond);
+        Assert.Equal(51, Data.iMapLevel);
         Assert.True(Shown("UIGameMain") && !Shown("UIEndFight"));
+        Assert.Contains("LevelText: Level 51", host.Execute("screen"));
+        host.Execute("tap bottomNode/leftExpandNode/btnFight");
+        host.Wait(2);
+        Assert.Equal(42.5f, Car.MoveSpeed);
         Assert.Empty(Engine.Exceptions);
     }
 
