@@ -1,8 +1,8 @@
 // Stand-in for Unity's runtime services: Time, Input (pointer state set by the host), Application
 // (its save folder chosen by the host), Screen, SystemInfo, JsonUtility, Debug (standard output),
 // Resources (blank placeholders for prefabs and art, real files for TextAsset; a text file at a
-// prefab's path lists children the placeholder holds), the blank asset types, Network and
-// SceneManager (scene content registered by the host).
+// prefab's path lists children the placeholder holds, their components and toggles' targets), the
+// blank asset types, Network and SceneManager (scene content registered by the host).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -179,13 +179,23 @@ namespace UnityEngine
             if (type == typeof(GameObject))
             {
                 var prefab = new GameObject(name, true, true);
-                // A text file beside a missing prefab lists children it holds before any Find, one path a line.
-                if (file != null) foreach (string line in File.ReadAllLines(file)) if (line.Trim().Length > 0) prefab.transform.Find(line.Trim());
+                // A text file beside a missing prefab lists children it holds before any Find, one path a line,
+                // then optionally the component the child carries and, for a Toggle, the object it shows.
+                if (file != null) foreach (string line in File.ReadAllLines(file)) AddLayoutChild(prefab, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                 return prefab;
             }
             var blank = (Object)Activator.CreateInstance(type, true);
             blank.name = name;
             return blank;
+        }
+
+        static void AddLayoutChild(GameObject prefab, string[] parts)
+        {
+            if (parts.Length == 0) return;
+            Transform child = prefab.transform.Find(parts[0]);
+            if (parts.Length < 2) return;
+            Component c = child.gameObject.GetComponent(typeof(Resources).Assembly.GetTypes().First(t => t.Name == parts[1]));
+            if (c is UI.Toggle toggle && parts.Length > 2) toggle.Wire(prefab.transform.Find(parts[2]).gameObject);
         }
 
         static string FindFile(string path)

@@ -246,6 +246,9 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
+        [SerializeField] ToggleGroup m_Group;
+        /// <summary>The object the prefab wires onValueChanged to (GameObject.SetActive).</summary>
+        [SerializeField] GameObject m_Shows;
         public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public bool isOn
         {
@@ -254,16 +257,32 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
+                if (value && m_Group != null)
+                {
+                    foreach (Toggle t in m_Group.GetComponentsInChildren<Toggle>(true)) if (t != this && t.m_Group == m_Group) t.isOn = false;
+                }
+                if (m_Shows != null) m_Shows.SetActive(value);
                 m_OnValueChanged.Invoke(value);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (!IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !IsInteractable() || isOn && m_Group != null) return;
             isOn = !isOn;
         }
+
+        /// <summary>From a prefab's layout text: joins its parent's group and shows the object while on.</summary>
+        internal void Wire(GameObject shows)
+        {
+            m_Group = transform.parent.GetComponent<ToggleGroup>();
+            m_Shows = shows;
+            shows.SetActive(m_IsOn);
+        }
     }
+
+    /// <summary>Turning one of its toggles on turns the others off; the one that is on stays on when tapped.</summary>
+    public class ToggleGroup : UIBehaviour { }
 
     public class Slider : Selectable
     {

@@ -46,15 +46,22 @@ public class ShopTests
     static void CardBody()
     {
         Host host = OpenShop(d => { d.nOwnMoney = 60000; });
+        Assert.DoesNotContain("OtherScrollView", host.Execute("screen"));
+        Sandbox.Tap(host, "Toggles/Toggle1");
+        Sandbox.Tap(host, "Toggles/Toggle1");
+        Assert.DoesNotContain("  " + Row, host.Execute("screen"));
         host.Execute("tap OtherScrollView/Viewport/Content/1/ShopButton");
         host.Execute("tap OtherScrollView/Viewport/Content/0/ShopButton");
         string screen = host.Execute("screen");
         Assert.Contains("BUFF/value: Income 110%", screen);
         Assert.Contains("Text_earn_speed: 2.20/s", screen);
-        Assert.Contains(Row + "0/UIShopButton/priceText: 47.50", screen);
         host.Execute("tap OtherScrollView/Viewport/Content/0/ShopButton");
         Assert.Contains("Not enough coins", host.Execute("screen"));
         Assert.Equal(2, Data.buyItemDic.Count);
+        Sandbox.Tap(host, "Toggles/Toggle");
+        screen = host.Execute("screen");
+        Assert.Contains(Row + "0/UIShopButton/priceText: 47.50", screen);
+        Assert.DoesNotContain("OtherScrollView", screen);
         Assert.Empty(Engine.Exceptions);
     }
 

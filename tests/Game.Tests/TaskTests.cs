@@ -52,6 +52,7 @@ public class TaskTests
             data.TaskInfoDic[1] = new TaskProgressInfo(1, 1, 1, 0, 10, 10);
             data.TaskInfoDic[3] = new TaskProgressInfo(3, 1, 2, 0, 3, 3);
             data.TaskInfoDic[4] = new TaskProgressInfo(4, 1, 2, 0, 5, 1);
+            data.TaskInfoDic[5] = new TaskProgressInfo(5, 2, 3, 5, 1, 1);
         });
         Assert.NotNull(host.Find("rightTopNode/TaskBtn/taskRedPoint"));
         host.Execute("tap rightTopNode/TaskBtn");
@@ -77,8 +78,25 @@ public class TaskTests
         Assert.Contains("Content/3/desc: Watch 3 videos", screen);
         Assert.Contains("Content/3/GetTxt: Collected", screen);
         Assert.Null(host.Find("Content/3/Button"));
-        Assert.Null(host.Find("rightTopNode/TaskBtn/taskRedPoint"));
         Assert.Contains("\"IsGet\": true", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerData.json")));
+
+        Sandbox.Tap(host, "Toggles/Toggle1");
+        screen = host.Execute("screen");
+        Assert.Contains("Other/ScrollView/Viewport/Content/0/desc: Get a level 5 car", screen);
+        Assert.DoesNotContain("task/ScrollView", screen);
+        Assert.Contains("(Other/ScrollView/Viewport/Content/1/Button) disabled", screen);
+        host.Execute("tap Other/ScrollView/Viewport/Content/1/Button");
+        Sandbox.Tap(host, "Other/ScrollView/Viewport/Content/0/Button");
+        host.Execute("tap Other/ScrollView/Viewport/Content/0/Button");
+        host.Execute("tap Other/ScrollView/Viewport/Content/10/Button");
+        host.Wait(1);
+        Assert.Equal(40, Global.gPlayerData.iOwnDiamond);
+        Assert.True(Global.gPlayerData.TaskInfoDic[5].IsGet);
+        Assert.Null(host.Find("rightTopNode/TaskBtn/taskRedPoint"));
+        Sandbox.Tap(host, "Toggles/Toggle");
+        screen = host.Execute("screen");
+        Assert.Contains("task/ScrollView/Viewport/Content/0/desc: Merge cars 30 times", screen);
+        Assert.DoesNotContain("Other/ScrollView", screen);
         Assert.Empty(Engine.Exceptions);
     }
 }
