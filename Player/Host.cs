@@ -1,6 +1,6 @@
 // The host's part that Unity would play: the two scenes' content, the player loop at 1/30 s frames,
-// the pointer, the physics engine's contact reports, and the screen, printed as text. The start
-// program and the tests drive the game through it.
+// the pointer and typed text, the network, pause and focus, the physics engine's contact reports,
+// and the screen, printed as text. The start program and the tests drive the game through it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,7 +60,9 @@ public class Host
         switch (args[0])
         {
             case "wait":
-                Wait(float.Parse(args[1], CultureInfo.InvariantCulture));
+                float seconds;
+                if (args.Length < 2 || !float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return "usage: wait SECONDS\n";
+                Wait(seconds);
                 return "";
             case "tap":
                 return SendInput(args, 2, go => EventSystem.current.Click(go));
@@ -69,8 +71,11 @@ public class Host
                 if (to == null) return "no active object " + (args.Length > 2 ? args[2] : "") + "\n";
                 return SendInput(args, 3, go => EventSystem.current.Drag(go, to, Vector2.zero));
             case "swipe":
-                float dx = float.Parse(args[2], CultureInfo.InvariantCulture);
+                float dx;
+                if (args.Length < 3 || !float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)) return "usage: swipe PATH DX\n";
                 return SendInput(args, 3, go => EventSystem.current.Drag(go, null, new Vector2(dx, 0)));
+            case "type":
+                return Type(args, line);
             case "press":
             case "release":
                 Input.SetPointer(args[0] == "press");
@@ -78,6 +83,16 @@ public class Host
                 return "";
             case "collide":
                 return Collide(args);
+            case "network":
+                if (args.Length < 2 || (args[1] != "on" && args[1] != "off")) return "usage: network on|off\n";
+                Application.internetReachability = args[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                return "";
+            case "pause":
+            case "focus":
+                if (args.Length < 2 || (args[1] != "on" && args[1] != "off")) return "usage: " + args[0] + " on|off\n";
+                Engine.Broadcast(args[0] == "pause" ? "OnApplicationPause" : "OnApplicationFocus", args[1] == "on");
+                Engine.Tick(FrameTime);
+                return "";
             case "screen":
                 return PrintScreen();
             case "quit":
@@ -96,6 +111,20 @@ public class Host
         string result = EventSystem.current != null && send(target) ? "" : "input is off\n";
         Engine.Tick(FrameTime);
         return result;
+    }
+
+    /// <summary>Types the rest of the line into the input field at PATH and ends the edit.</summary>
+    string Type(string[] args, string line)
+    {
+        if (args.Length < 2) return "usage: type PATH [TEXT]\n";
+        GameObject target = Find(args[1]);
+        InputField field = target == null ? null : target.GetComponents<InputField>().FirstOrDefault();
+        if (field == null) return "no active input field " + args[1] + "\n";
+        string rest = line.Trim().Substring(args[0].Length).TrimStart();
+        field.text = rest.Substring(args[1].Length).Trim();
+        field.onEndEdit.Invoke(field.text);
+        Engine.Tick(FrameTime);
+        return "";
     }
 
     string Collide(string[] args)
@@ -137,7 +166,7 @@ public class Host
         return found == null ? null : found.gameObject;
     }
 
-    /// <summary>Each active page: its active texts and buttons.</summary>
+    /// <summary>Each active page: its active texts, input fields and buttons.</summary>
     public string PrintScreen()
     {
         var sb = new StringBuilder();
@@ -153,6 +182,8 @@ public class Host
                     string path = PathOf(t).Substring(PathOf(page).Length).TrimStart('/');
                     Text text = t.GetComponents<Text>().FirstOrDefault();
                     if (text != null && text.isActiveAndEnabled) sb.Append("  ").Append(path).Append(": ").Append(text.text.Replace("\n", " ")).Append("\n");
+                    InputField field = t.GetComponents<InputField>().FirstOrDefault();
+                    if (field != null && field.isActiveAndEnabled) sb.Append("  ").Append(path).Append(": ").Append(field.text).Append("\n");
                     Button button = t.GetComponents<Button>().FirstOrDefault();
                     if (button != null && button.isActiveAndEnabled)
                     {

@@ -19,12 +19,14 @@ public class SaveAdsTests
         AppContext.SetData("SaveAdsTests.dir", Application.persistentDataPath);
         host.Execute("drag gunsNode/1/gun_Icon gunsNode/0/gun_Icon");
         host.Wait(1);
-        Engine.Broadcast("OnApplicationPause", true);
-        Assert.Contains("\"currentNum\": 1,", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerData.json")));
+        host.Execute("pause on");
+        string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerData.json"));
+        Assert.Contains("\"currentNum\": 1,", save);
+        Assert.Equal(Global.gPlayerData.nOwnMoney, Newtonsoft.Json.Linq.JObject.Parse(save)["nOwnMoney"].ToObject<decimal>());
         host.Execute("tap bottomNode/btnOneKeyBuy");
         host.Execute("tap bottomNode/btnSpeed");
         host.Execute("tap VideoBtn");
-        Engine.Broadcast("OnApplicationFocus", false);
+        host.Execute("focus off");
         AppContext.SetData("SaveAdsTests.money", Global.gPlayerData.nOwnMoney);
         AppContext.SetData("SaveAdsTests.cars", string.Join(",", Global.gPlayerData.curItemCarId));
         Assert.Empty(Engine.Exceptions);
@@ -61,11 +63,16 @@ public class SaveAdsTests
         Assert.Equal(1, Global.gPlayerData.TaskInfoDic[3].currentNum);
         Assert.Equal(1, Global.gPlayerData.TaskInfoDic[15].currentNum);
 
-        Application.internetReachability = NetworkReachability.NotReachable;
+        host.Execute("network off");
         host.Execute("tap VideoBtn");
         Assert.InRange(Global.gPlayerData.SpeedUpTime, 140, 150);
         Assert.Equal(1, Global.gPlayerData.TaskInfoDic[3].currentNum);
         Assert.Contains("No network connection", host.Execute("screen"));
+        host.Execute("network on");
+        host.Execute("tap VideoBtn");
+        host.Wait(0.5f);
+        Assert.InRange(Global.gPlayerData.SpeedUpTime, 290, 300);
+        Assert.Equal(2, Global.gPlayerData.TaskInfoDic[3].currentNum);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -79,9 +79,11 @@ public class SettingsTests
         Assert.Equal("1", input.text);
         host.Execute("tap centerNode/addBtn");
         Assert.Contains("consumeText: 20.00K", host.Execute("screen"));
-        input.onEndEdit.Invoke("-9x");
-        Assert.Equal("3", input.text);
-        input.onEndEdit.Invoke("2");
+        host.Execute("type centerNode/ValueText -9x");
+        Assert.Contains("centerNode/ValueText: 3\n", host.Execute("screen"));
+        host.Execute("type centerNode/ValueText");
+        Assert.Equal("1", input.text);
+        host.Execute("type centerNode/ValueText 2");
         decimal money = Global.gPlayerData.nOwnMoney;
         host.Execute("tap centerNode/exchangeBtn");
         Assert.Equal(2m, Global.gPlayerData.iOwnDaiBi);
