@@ -80,11 +80,6 @@ public class UIMoneyEffect : UIPage
         m_Tweens.Clear();
     }
 
-    public override void Active()
-    {
-        base.Active();
-    }
-
     public override void Hide()
     {
         base.Hide();

@@ -242,7 +242,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_Rng = new System.Random();
-        /// <summary>Reseeds the generator (the host and tests use it for repeatable runs).</summary>
+        /// <summary>Reseeds the generator (tests use it for repeatable runs).</summary>
         public static void InitState(int seed) { s_Rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_Rng.NextDouble() * (max - min); }

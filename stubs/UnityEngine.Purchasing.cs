@@ -1,10 +1,9 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing and its .Extension and .Security namespaces),
 // as ThirdPartPay, UIDiamondShopMgr, DiamondShopItem, LoadingMgr and GameInit name it.
 // This is a plain stand-in store, not Unity IAP: initialization succeeds at once with the products
-// asked for (available, blank price strings); a purchase fails with
-// PurchaseFailureReason.PaymentDeclined through the listener unless a test has set
-// UnityPurchasing.PaymentsApproved. No job reaches it today: LoadingMgr calls the ThirdPartPay.Init
-// overload that hands back no products without touching the store.
+// asked for (available, blank price strings); every purchase fails with
+// PurchaseFailureReason.PaymentDeclined through the listener. No job reaches it today: LoadingMgr
+// calls the ThirdPartPay.Init overload that hands back no products without touching the store.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Extension;
@@ -64,8 +63,8 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        // Null until a paid purchase.
-        public string receipt { get; internal set; }
+        // Null: the stand-in store never takes payment.
+        public string receipt { get; private set; }
     }
 
     public class ProductCollection
@@ -140,10 +139,6 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        // Whether the stand-in store takes payment. False by default: every purchase is declined.
-        // Only tests set it.
-        public static bool PaymentsApproved;
-
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             Debug.Log("UnityPurchasing.Initialize " + string.Join(",", builder.productIds));
@@ -159,7 +154,6 @@ namespace UnityEngine.Purchasing
     internal class StandInStoreController : IStoreController
     {
         private readonly IStoreListener m_Listener;
-        private int m_TransactionCount;
 
         internal StandInStoreController(IStoreListener listener, Product[] products)
         {
@@ -171,22 +165,14 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(string productId)
         {
-            Debug.Log("IStoreController.InitiatePurchase " + productId + " approved=" + UnityPurchasing.PaymentsApproved);
+            Debug.Log("IStoreController.InitiatePurchase " + productId);
             Product product = Array.Find(products.all, p => p.definition.id == productId);
             if (product == null)
             {
                 // An id the store was not set up with: still reported through the listener.
                 product = new Product(productId, false);
             }
-            if (!UnityPurchasing.PaymentsApproved || !product.availableToPurchase)
-            {
-                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-                return;
-            }
-            m_TransactionCount++;
-            // The smallest receipt ThirdPartPay can read: a JSON object with an (empty) Payload.
-            product.receipt = "{\"TransactionID\":\"standin." + m_TransactionCount + "\",\"Payload\":\"{}\"}";
-            m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
+            m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
         }
     }
 }

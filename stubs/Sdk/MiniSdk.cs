@@ -30,9 +30,6 @@ namespace SDK
             BottomCenter,
         }
 
-        // Kept only so registration is visible; the stand-in never invokes it.
-        private Action<SdkEventType> m_Callback;
-
         public bool isInterstitialAdLoaded
         {
             get { return false; }
@@ -45,7 +42,6 @@ namespace SDK
 
         public void registerSdkCallback(Action<SdkEventType> callback)
         {
-            m_Callback = callback;
             UnityEngine.Debug.Log("MiniSdk.registerSdkCallback");
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class BoostTests
@@ -16,19 +17,30 @@ public class BoostTests
 
     static void SpeedUpBody()
     {
-        Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iOwnDiamond = 3; d.speedUp = new SpeedUp(2, 1); });
+        Host host = TaskTests.BootPastGuide(d => { d.iOwnDiamond = 3; d.speedUp = new SpeedUp(2, 1); });
         host.Wait(1);
         Assert.Contains("btnSpeed/ShopText: X2", host.Execute("screen"));
         Sandbox.Tap(host, "bottomNode/btnSpeed");
+        host.Execute("network off");
+        Sandbox.Tap(host, "UISpeed/VideoBtn");
+        Assert.Contains("No network connection", host.Execute("screen"));
+        Assert.Equal(0, Global.gPlayerData.SpeedUpTime);
+        Assert.Equal(0, Global.gPlayerData.TaskInfoDic[3].currentNum);
+        host.Execute("network on");
+        EventSystem.current.Click(host.Find("UISpeed/VideoBtn"));
+        Assert.True(Sandbox.IsOpen("UIMask"));
+        host.Wait(1.5f);
+        Assert.False(Sandbox.IsOpen("UIMask"));
+        Assert.InRange(Global.gPlayerData.SpeedUpTime, 148, 150);
+        Assert.Equal(1, Global.gPlayerData.TaskInfoDic[3].currentNum);
+        Assert.Equal(1, Global.gPlayerData.TaskInfoDic[15].currentNum);
         Sandbox.Tap(host, "UISpeed/DiamondBtn");
         Assert.Equal(0, Global.gPlayerData.iOwnDiamond);
-        Assert.InRange(Global.gPlayerData.SpeedUpTime, 149, 150);
+        Assert.InRange(Global.gPlayerData.SpeedUpTime, 297, 299);
         Sandbox.Tap(host, "UISpeed/DiamondBtn");
         Assert.Contains("Not enough diamonds", host.Execute("screen"));
         Assert.Equal(0, Global.gPlayerData.iOwnDiamond);
-        Sandbox.Tap(host, "UISpeed/VideoBtn");
-        host.Wait(1.5f);
-        Assert.InRange(Global.gPlayerData.SpeedUpTime, 297, 299);
+        host.Wait(1);
         string screen = host.Execute("screen");
         Assert.Contains("Slider/Text: 04:5", screen);
         Assert.Contains("btnSpeed/ShopText: 04:5", screen);

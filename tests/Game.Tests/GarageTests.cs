@@ -113,22 +113,6 @@ public class GarageTests
     }
 
     [Fact]
-    public void NewCarLevelGrantsItsDiamonds() { Sandbox.Run(NewCarBody); }
-    static void NewCarBody()
-    {
-        Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iMaxLockedCarId = 4; d.curItemCarId[0] = d.curItemCarId[1] = 4; });
-        host.Execute("drag gunsNode/0/gun_Icon gunsNode/1/gun_Icon");
-        host.Wait(1);
-        Assert.Equal(5, Data.iMaxLockedCarId);
-        Assert.True(PageMgr.allPages["UINewCar"].isActived);
-        host.Execute("tap group_v/getButton");
-        host.Wait(3);
-        Assert.Equal(45, Data.iOwnDiamond);
-        Assert.False(PageMgr.allPages["UINewCar"].isActived);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void LevelUpPaysDoubleAfterAdAndGrowsGarage() { Sandbox.Run(LevelUpBody); }
     static void LevelUpBody()
     {

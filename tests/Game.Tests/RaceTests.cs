@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,10 @@ public class RaceTests
         Assert.True(Car.position.x < start.x && Car.position.z < start.z);
         host.Execute("release");
         host.Wait(0.5f);
+        Assert.False(Car.isDrifting);
+        float yaw = Car.transform.eulerAngles.y;
+        host.Wait(0.3f);
+        Assert.Equal(yaw, Car.transform.eulerAngles.y);
         Assert.DoesNotContain("ProgressText: 0%", host.Execute("screen"));
         Assert.Empty(Engine.Exceptions);
     }
@@ -49,6 +54,7 @@ public class RaceTests
     {
         Host host = Boot(15);
         Fall(host, 2);
+        Assert.Equal(9, GameObject.Find("MapRoot").GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("scheduleMesh")));
         Assert.True(Car.isDie);
         Assert.False(Shown("UIResurgence"));
         Assert.Contains("TitleText: Challenge Failed", host.Execute("screen"));

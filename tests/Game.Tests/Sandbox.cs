@@ -25,8 +25,22 @@ public static class Sandbox
         }
     }
 
-    /// <summary>Runs the static test body in a fresh context.</summary>
-    public static void Run(Action body)
+    /// <summary>Runs each static test body in a fresh context, then removes the test's data folders.</summary>
+    public static void Run(params Action[] bodies)
+    {
+        string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        AppContext.SetData("Sandbox.root", root);
+        try
+        {
+            foreach (Action body in bodies) RunIsolated(body);
+        }
+        finally
+        {
+            if (Directory.Exists(root)) Directory.Delete(root, true);
+        }
+    }
+
+    static void RunIsolated(Action body)
     {
         MethodInfo method = body.Method;
         string dir = Path.GetDirectoryName(typeof(Sandbox).Assembly.Location);
@@ -46,7 +60,7 @@ public static class Sandbox
     /// <summary>A new data folder for a new player.</summary>
     public static string NewDataDir()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        string dir = Path.Combine((string)AppContext.GetData("Sandbox.root"), Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         return dir;
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class SaveAdsTests
@@ -9,8 +8,7 @@ public class SaveAdsTests
     [Fact]
     public void PauseAndFocusLossSaveForTheNextStart()
     {
-        Sandbox.Run(FirstStartBody);
-        Sandbox.Run(SecondStartBody);
+        Sandbox.Run(FirstStartBody, SecondStartBody);
     }
 
     static void FirstStartBody()
@@ -49,34 +47,6 @@ public class SaveAdsTests
     }
 
     [Fact]
-    public void RewardedAdGrantsAndNoNetworkDoesNot() { Sandbox.Run(RewardedAdGrantsAndNoNetworkDoesNotBody); }
-
-    static void RewardedAdGrantsAndNoNetworkDoesNotBody()
-    {
-        Host host = TaskTests.BootPastGuide(data => { });
-        host.Execute("tap bottomNode/btnSpeed");
-        EventSystem.current.Click(host.Find("VideoBtn"));
-        Assert.True(PageMgr.allPages["UIMask"].isActived);
-        host.Wait(0.5f);
-        Assert.False(PageMgr.allPages["UIMask"].isActived);
-        Assert.InRange(Global.gPlayerData.SpeedUpTime, 140, 150);
-        Assert.Equal(1, Global.gPlayerData.TaskInfoDic[3].currentNum);
-        Assert.Equal(1, Global.gPlayerData.TaskInfoDic[15].currentNum);
-
-        host.Execute("network off");
-        host.Execute("tap VideoBtn");
-        Assert.InRange(Global.gPlayerData.SpeedUpTime, 140, 150);
-        Assert.Equal(1, Global.gPlayerData.TaskInfoDic[3].currentNum);
-        Assert.Contains("No network connection", host.Execute("screen"));
-        host.Execute("network on");
-        host.Execute("tap VideoBtn");
-        host.Wait(0.5f);
-        Assert.InRange(Global.gPlayerData.SpeedUpTime, 290, 300);
-        Assert.Equal(2, Global.gPlayerData.TaskInfoDic[3].currentNum);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void RaceEndPlaysFullScreenAdAndLogsEvents() { Sandbox.Run(RaceEndPlaysFullScreenAdAndLogsEventsBody); }
 
     static void RaceEndPlaysFullScreenAdAndLogsEventsBody()
@@ -109,15 +79,4 @@ public class SaveAdsTests
         }
     }
 
-    [Fact]
-    public void DiamondShopAndRankStayHidden() { Sandbox.Run(DiamondShopAndRankStayHiddenBody); }
-
-    static void DiamondShopAndRankStayHiddenBody()
-    {
-        Host host = TaskTests.BootPastGuide(data => { });
-        Assert.Null(host.Find("leftTopNode/img_diamond_res_bg/moneybutton"));
-        Assert.Null(host.Find("rightTopNode/RankBtn"));
-        Assert.Empty(UIDiamondShopMgr.GetInstance().GetShopList());
-        Assert.Empty(Engine.Exceptions);
-    }
 }

@@ -30,13 +30,18 @@ public class ShopTests
     }
 
     [Fact]
-    public void DiamondRowWithTooFewDiamondsOnlyTips() { Sandbox.Run(DiamondBody); }
+    public void DiamondRowBuysThenWithTooFewDiamondsOnlyTips() { Sandbox.Run(DiamondBody); }
     static void DiamondBody()
     {
-        Host host = OpenShop(d => { d.iMaxLockedCarId = 6; d.iOwnDiamond = 10; });
+        Host host = OpenShop(d => { d.iMaxLockedCarId = 6; d.iOwnDiamond = 20; });
+        Assert.Contains(Row + "4/UIShopButton/priceText: 15", host.Execute("screen"));
         host.Execute("tap " + Row + "4/UIShopButton");
-        Assert.Equal(10, Data.iOwnDiamond);
-        Assert.Equal(1, Data.curItemCarId.Count(id => id > 0));
+        Assert.Equal(5, Data.iOwnDiamond);
+        Assert.Contains(5, Data.curItemCarId);
+        Assert.DoesNotContain("Not enough diamonds", host.Execute("screen"));
+        host.Execute("tap " + Row + "4/UIShopButton");
+        Assert.Equal(5, Data.iOwnDiamond);
+        Assert.Equal(2, Data.curItemCarId.Count(id => id > 0));
         Assert.Contains("Not enough diamonds", host.Execute("screen"));
         Assert.Empty(Engine.Exceptions);
     }

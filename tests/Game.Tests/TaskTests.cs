@@ -16,7 +16,7 @@ public class TaskTests
     }
 
     [Fact]
-    public void MergeAdvancesTasksAndNewDayResetsDaily() { Sandbox.Run(MergeAdvancesTasksAndNewDayResetsDailyBody); }
+    public void MergeAdvancesTasksGrantsTheNewCarAndNewDayResetsDaily() { Sandbox.Run(MergeAdvancesTasksAndNewDayResetsDailyBody); }
 
     static void MergeAdvancesTasksAndNewDayResetsDailyBody()
     {
@@ -39,6 +39,12 @@ public class TaskTests
         Assert.Equal(1, tasks[5].currentNum);    // got a car of level 5
         Assert.Equal(0, tasks[6].currentNum);
         Assert.NotNull(host.Find("rightTopNode/TaskBtn/taskRedPoint"));
+        Assert.Equal(5, Global.gPlayerData.iMaxLockedCarId);
+        Assert.True(Sandbox.IsOpen("UINewCar"));
+        host.Execute("tap group_v/getButton");
+        host.Wait(3);
+        Assert.Equal(45, Global.gPlayerData.iOwnDiamond);
+        Assert.False(Sandbox.IsOpen("UINewCar"));
         Assert.Empty(Engine.Exceptions);
     }
 
