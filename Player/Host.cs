@@ -75,7 +75,7 @@ public class Host
                 if (args.Length < 3 || !float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)) return "usage: swipe PATH DX\n";
                 return SendInput(args, 3, go => EventSystem.current.Drag(go, null, new Vector2(dx, 0)));
             case "type":
-                return Type(args, line);
+                return Type(args);
             case "press":
             case "release":
                 Input.SetPointer(args[0] == "press");
@@ -114,14 +114,13 @@ public class Host
     }
 
     /// <summary>Types the rest of the line into the input field at PATH and ends the edit.</summary>
-    string Type(string[] args, string line)
+    string Type(string[] args)
     {
         if (args.Length < 2) return "usage: type PATH [TEXT]\n";
         GameObject target = Find(args[1]);
         InputField field = target == null ? null : target.GetComponents<InputField>().FirstOrDefault();
         if (field == null) return "no active input field " + args[1] + "\n";
-        string rest = line.Trim().Substring(args[0].Length).TrimStart();
-        field.text = rest.Substring(args[1].Length).Trim();
+        field.text = string.Join(" ", args.Skip(2));
         field.onEndEdit.Invoke(field.text);
         Engine.Tick(FrameTime);
         return "";

@@ -446,7 +446,7 @@ namespace UnityEngine
             dt.localScale = st.localScale;
             if (st is RectTransform a && dt is RectTransform b)
             {
-                b.sizeDelta = a.sizeDelta; b.anchorMin = a.anchorMin; b.anchorMax = a.anchorMax; b.pivot = a.pivot;
+                b.sizeDelta = a.sizeDelta; b.pivot = a.pivot;
             }
             map[st] = dt;
             foreach (var c in src.m_Components)

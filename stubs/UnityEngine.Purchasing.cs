@@ -79,11 +79,7 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
+        // No purchase is paid here, so the store never hands one on.
         public Product purchasedProduct { get; private set; }
     }
 

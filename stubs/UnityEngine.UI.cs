@@ -50,29 +50,21 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector2 screenPosition;
     }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public bool dragging { get; set; }
-        public InputButton button { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -134,8 +126,7 @@ namespace UnityEngine.EventSystems
         {
             if (!isActiveAndEnabled || target == null || !target.activeInHierarchy) return false;
             var data = new PointerEventData(this) { position = ScreenPosition(target), pressPosition = ScreenPosition(target) };
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = target };
             data.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data))
                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             if (data.pointerPress != null) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
@@ -156,22 +147,17 @@ namespace UnityEngine.EventSystems
             if (!isActiveAndEnabled || source == null || !source.activeInHierarchy) return false;
             Vector2 start = ScreenPosition(source);
             Vector2 end = dropTarget != null ? ScreenPosition(dropTarget) : start + delta;
-            if (dropTarget != null) delta = end - start;
             var data = new PointerEventData(this) { position = start, pressPosition = start };
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = source, screenPosition = start };
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = source };
             data.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(source, h => h.OnPointerDown(data));
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(source) ?? ExecuteEvents.GetEventHandler<IBeginDragHandler>(source);
             if (data.pointerDrag != null)
             {
-                data.dragging = true;
                 ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
-                data.delta = delta;
                 data.position = end;
-                data.pointerCurrentRaycast = new RaycastResult { gameObject = dropTarget, screenPosition = end };
+                data.pointerCurrentRaycast = new RaycastResult { gameObject = dropTarget };
                 ExecuteEvents.ExecuteHierarchy<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
                 ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
-                data.dragging = false;
             }
             if (data.pointerPress != null) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
             return true;

@@ -6,7 +6,6 @@ public class RaceTests
 {
     static PlayerData Data { get { return Global.gPlayerData; } }
     static CarControl Car { get { return CarMgr.GetInstance().PlayerCar; } }
-    static bool Shown(string page) { return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived; }
 
     static Host Boot(int level = 1)
     {
@@ -29,10 +28,10 @@ public class RaceTests
     {
         Host host = Boot();
         host.Execute("tap bottomNode/leftExpandNode/btnFight");
-        Assert.True(Shown("UICountDown"));
+        Assert.True(Sandbox.IsOpen("UICountDown"));
         Assert.Equal("input is off\n", host.Execute("tap TimeText"));
         host.Wait(1.6f);
-        Assert.True(Shown("UIProgress") && Shown("UIFight") && GameInit.g_Init.IsPlay);
+        Assert.True(Sandbox.IsOpen("UIProgress") && Sandbox.IsOpen("UIFight") && GameInit.g_Init.IsPlay);
         Vector3 start = Car.position;
         host.Execute("press");
         host.Wait(0.3f);
@@ -56,11 +55,11 @@ public class RaceTests
         Fall(host, 2);
         Assert.Equal(9, GameObject.Find("MapRoot").GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("scheduleMesh")));
         Assert.True(Car.isDie);
-        Assert.False(Shown("UIResurgence"));
+        Assert.False(Sandbox.IsOpen("UIResurgence"));
         Assert.Contains("TitleText: Challenge Failed", host.Execute("screen"));
         host.Execute("tap Group_V/RewardBtn");
         host.Wait(0.5f);
-        Assert.True(Shown("UIGameMain") && !Shown("UIEndFight"));
+        Assert.True(Sandbox.IsOpen("UIGameMain") && !Sandbox.IsOpen("UIEndFight"));
         Assert.Equal(NewMapRoad.Inst().GetOriginVector(), Car.position);
         Assert.Equal(15, Data.iMapLevel);
         Assert.Equal(1, Data.MapFailCount);
@@ -76,19 +75,19 @@ public class RaceTests
         host.Wait(8);
         host.Execute("collide exit MapRoot/7");
         host.Wait(1.1f);
-        Assert.True(Shown("UIResurgence"));
+        Assert.True(Sandbox.IsOpen("UIResurgence"));
         host.Execute("tap ResurgenceBtn");
         host.Wait(0.2f);
-        Assert.True(Shown("UICountDown") && !Shown("UIResurgence"));
+        Assert.True(Sandbox.IsOpen("UICountDown") && !Sandbox.IsOpen("UIResurgence"));
         Assert.Null(NewMapRoad.Inst().mapInfo.roadGrids[0].roadTrans);
         Assert.Equal(NewMapRoad.Inst().GetOriginVector(), Car.position);
         host.Wait(4);
         Assert.True(GameInit.g_Init.IsPlay && !Car.isDie);
         host.Execute("collide exit MapRoot/8");
         host.Wait(1.1f);
-        Assert.True(Shown("UIResurgence"));
+        Assert.True(Sandbox.IsOpen("UIResurgence"));
         host.Wait(3.2f);
-        Assert.True(Shown("UIEndFight") && !Shown("UIResurgence"));
+        Assert.True(Sandbox.IsOpen("UIEndFight") && !Sandbox.IsOpen("UIResurgence"));
         Assert.Contains("TitleText: Challenge Failed", host.Execute("screen"));
         Assert.Empty(Engine.Exceptions);
     }
@@ -103,7 +102,7 @@ public class RaceTests
         host.Execute("collide enter zhongdian(Clone)");
         Assert.True(Car.isFinish);
         host.Wait(1.1f);
-        Assert.True(Shown("UIPlayEffect"));
+        Assert.True(Sandbox.IsOpen("UIPlayEffect"));
         host.Wait(2.4f);
         Assert.Contains("MoneyText: x 9", host.Execute("screen"));
         Assert.Equal(51, Data.iMapLevel);
@@ -111,7 +110,7 @@ public class RaceTests
         host.Wait(3);
         Assert.Equal(20 + 9 * 3, Data.iOwnDiamond);
         Assert.Equal(51, Data.iMapLevel);
-        Assert.True(Shown("UIGameMain") && !Shown("UIEndFight"));
+        Assert.True(Sandbox.IsOpen("UIGameMain") && !Sandbox.IsOpen("UIEndFight"));
         Assert.Contains("LevelText: Level 51", host.Execute("screen"));
         host.Execute("tap bottomNode/leftExpandNode/btnFight");
         host.Wait(2);
@@ -126,9 +125,9 @@ public class RaceTests
         Host host = Boot();
         Fall(host, 2);
         host.Execute("tap Group_V/RewardBtn");
-        Assert.True(Shown("UIAppraise"));
+        Assert.True(Sandbox.IsOpen("UIAppraise"));
         host.Execute("tap main/noBtn");
-        Assert.False(Shown("UIAppraise"));
+        Assert.False(Sandbox.IsOpen("UIAppraise"));
         Assert.Equal(20, Data.iOwnDiamond);
         Fall(host, 2);
         host.Execute("tap Group_V/RewardBtn");
@@ -138,7 +137,7 @@ public class RaceTests
         Assert.True(Data.isAppraise);
         Fall(host, 2);
         host.Execute("tap Group_V/RewardBtn");
-        Assert.False(Shown("UIAppraise"));
+        Assert.False(Sandbox.IsOpen("UIAppraise"));
         Assert.Equal(220, Data.iOwnDiamond);
         Assert.Empty(Engine.Exceptions);
     }

@@ -4,7 +4,6 @@ using Xunit;
 public class TutorialTests
 {
     static PlayerData Data { get { return Global.gPlayerData; } }
-    static bool Shown(string page) { return PageMgr.allPages.ContainsKey(page) && PageMgr.allPages[page].isActived; }
 
     [Fact]
     public void TutorialRunsFromRaceToMerge() { Sandbox.Run(TutorialBody); }
@@ -13,7 +12,7 @@ public class TutorialTests
         Host host = Sandbox.Boot();
         Assert.Contains("bgImg/Text: Tap to start the race", host.Execute("screen"));
         host.Execute("tap otherPar/btnFight");
-        Assert.True(Shown("UIGuideFight"));
+        Assert.True(Sandbox.IsOpen("UIGuideFight"));
         host.Wait(6);
         host.Execute("tap FightButton");
         host.Wait(3.2f);
@@ -30,7 +29,7 @@ public class TutorialTests
         host.Execute("drag otherPar/1/gun_Icon otherPar/0/gun_Icon");
         host.Wait(1);
         Assert.Equal(GuideEnum.Complete, Data.iGuideId);
-        Assert.False(Shown("UIGuide"));
+        Assert.False(Sandbox.IsOpen("UIGuide"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -40,13 +39,13 @@ public class TutorialTests
     {
         Host host = Sandbox.Boot(d => d.iGuideId = GuideEnum.Guide02);
         host.Execute("tap bottomNode/leftExpandNode/btnFight");
-        Assert.True(Shown("UIGuideFight"));
+        Assert.True(Sandbox.IsOpen("UIGuideFight"));
         host.Wait(6);
         host.Execute("tap FightButton");
         host.Wait(2);
         host.Execute("collide exit MapRoot/1");
         host.Wait(1.1f);
-        Assert.True(Shown("UIGuideFight") && !Shown("UIEndFight"));
+        Assert.True(Sandbox.IsOpen("UIGuideFight") && !Sandbox.IsOpen("UIEndFight"));
         Assert.Equal(NewMapRoad.Inst().GetOriginVector(), CarMgr.GetInstance().PlayerCar.position);
         Assert.Equal("", host.Execute("tap FightButton"));
         host.Wait(2);
