@@ -49,7 +49,7 @@ public class BoostTests
     }
 
     [Fact]
-    public void AirDropShowsHidesAndPays() { Sandbox.Run(AirDropBody); }
+    public void AirDropShowsHidesAndPaysByDiamondsOrVideo() { Sandbox.Run(AirDropBody); }
 
     static void AirDropBody()
     {
@@ -59,16 +59,21 @@ public class BoostTests
         host.Wait(GameDefine.ShowFreeFounsTime);
         Assert.Null(host.Find("FreeCars"));
         Assert.InRange(Global.gPlayerData.FreeBonusTime, 290, 300);
-        Global.gPlayerData.FreeBonusTime = 0.01f;
-        host.Wait(0.1f);
-        Sandbox.Tap(host, "FreeCars");
-        bool money = host.Execute("screen").Contains("DescLabel: 5x income");
-        int cars = CarsAndQueued();
-        Sandbox.Tap(host, "UIFreeBonus/DiamondButton");
+        foreach (string button in new[] { "DiamondButton", "VideoButton" })
+        {
+            Global.gPlayerData.FreeBonusTime = 0.01f;
+            host.Wait(0.1f);
+            Sandbox.Tap(host, "FreeCars");
+            bool money = host.Execute("screen").Contains("DescLabel: 5x income");
+            float time = Global.gPlayerData.Money5Time;
+            int cars = CarsAndQueued();
+            Sandbox.Tap(host, "UIFreeBonus/" + button);
+            host.Wait(0.5f);
+            Assert.False(Sandbox.IsOpen("UIFreeBonus"));
+            Assert.True(money ? Global.gPlayerData.Money5Time >= time + 59 : CarsAndQueued() == cars + 4);
+            Assert.Contains(money ? "5x income started!" : "Free car boxes are on the way!", host.Execute("screen"));
+        }
         Assert.Equal(20 - GameDefine.BuyFreeFounsDiamond, Global.gPlayerData.iOwnDiamond);
-        Assert.False(Sandbox.IsOpen("UIFreeBonus"));
-        Assert.True(money ? Global.gPlayerData.Money5Time >= 59 : CarsAndQueued() == cars + 4);
-        Assert.Contains(money ? "5x income started!" : "Free car boxes are on the way!", host.Execute("screen"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -93,39 +98,48 @@ public class BoostTests
     }
 
     [Fact]
-    public void OfflineEarningsDoubledByVideo() { Sandbox.Run(OfflineBody); }
+    public void OfflineEarningsCollectedOrDoubledByVideo() { Sandbox.Run(OfflineCollectBody, OfflineVideoBody); }
 
-    static void OfflineBody()
+    static void OfflineCollectBody() { Offline("DiamondBtn", 2880); }
+
+    static void OfflineVideoBody() { Offline("VideoBtn", 5760); }
+
+    static void Offline(string button, decimal paid)
     {
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.LastOffLineTime = DateTime.Now.AddHours(-1); });
         // 30 min at half and 30 min at 0.3 of 2 coins a second; three free cars fill the level's four slots.
         Assert.Contains("num: 2.88K", host.Execute("screen"));
         Assert.Equal(4, CarsAndQueued());
         decimal money = Global.gPlayerData.nOwnMoney;
-        Sandbox.Tap(host, "UIOfflineMoney/VideoBtn");
+        Sandbox.Tap(host, "UIOfflineMoney/" + button);
         host.Wait(0.5f);
         Assert.False(Sandbox.IsOpen("UIOfflineMoney"));
-        Assert.InRange(Global.gPlayerData.nOwnMoney, money + 5760, money + 5780);
+        Assert.InRange(Global.gPlayerData.nOwnMoney, money + paid, money + paid + 20);
         host.Execute("quit");
         Assert.InRange((DateTime.Now - Global.gPlayerData.LastOffLineTime).TotalSeconds, 0, 2);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void FreeLevelUpAfterBuy() { Sandbox.Run(FreeLevelUpBody); }
+    public void FreeLevelUpAfterBuyByVideoOrDiamonds() { Sandbox.Run(FreeLevelUpBody); }
 
     static void FreeLevelUpBody()
     {
         Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.iMaxLockedCarId = 7; d.iPlayerLv = 30; d.nOwnMoney = 1000000; });
-        for (int i = 0; i < 11 && !Sandbox.IsOpen("UIFreeUp"); i++) Sandbox.Tap(host, "bottomNode/btnOneKeyBuy");
-        Assert.True(Sandbox.IsOpen("UIFreeUp"));
-        List<object> offer = (List<object>)PageMgr.allPages["UIFreeUp"].m_data;
-        CarItem car = (CarItem)offer[1];
-        int level = car.GunId;
-        Sandbox.Tap(host, "UIFreeUp/VideoButton");
-        host.Wait(0.5f);
-        Assert.False(Sandbox.IsOpen("UIFreeUp"));
-        Assert.Equal(level + (int)offer[0], car.GunId);
+        foreach (string button in new[] { "VideoButton", "DiamondButton" })
+        {
+            Global.gPlayerData.LastFreeUpgrade = 0;
+            for (int i = 0; i < 11 && !Sandbox.IsOpen("UIFreeUp"); i++) Sandbox.Tap(host, "bottomNode/btnOneKeyBuy");
+            Assert.True(Sandbox.IsOpen("UIFreeUp"));
+            List<object> offer = (List<object>)PageMgr.allPages["UIFreeUp"].m_data;
+            CarItem car = (CarItem)offer[1];
+            int level = car.GunId;
+            Sandbox.Tap(host, "UIFreeUp/" + button);
+            host.Wait(0.5f);
+            Assert.False(Sandbox.IsOpen("UIFreeUp"));
+            Assert.Equal(level + (int)offer[0], car.GunId);
+        }
+        Assert.Equal(20 - GameDefine.FreeUpGradeCarDiamond, Global.gPlayerData.iOwnDiamond);
         Assert.Empty(Engine.Exceptions);
     }
 }

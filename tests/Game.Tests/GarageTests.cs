@@ -34,7 +34,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void DragMergesMovesAndSwaps() { Sandbox.Run(DragBody); }
+    public void DragMergesPaysTheNewCarByVideoMovesAndSwaps() { Sandbox.Run(DragBody); }
     static void DragBody()
     {
         Host host = Boot(1, 1, 3);
@@ -43,6 +43,10 @@ public class GarageTests
         Assert.Equal(new[] { -1, 2, 3, -1 }, Slots);
         Assert.Equal(1, Data.iPlayerExp);
         Assert.Equal(1, Data.TaskInfoDic[1].currentNum);
+        Sandbox.Tap(host, "group_v/videoButton");
+        host.Wait(3);
+        Assert.Equal(26, Data.iOwnDiamond);
+        Assert.False(Sandbox.IsOpen("UINewCar"));
         host.Execute("drag gunsNode/1/gun_Icon gunsNode/3");
         host.Execute("drag gunsNode/3/gun_Icon gunsNode/2/gun_Icon");
         Assert.Equal(new[] { -1, -1, 2, 3 }, Slots);
