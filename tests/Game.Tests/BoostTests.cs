@@ -115,6 +115,7 @@ public class BoostTests
         host.Wait(0.5f);
         Assert.False(Sandbox.IsOpen("UIOfflineMoney"));
         Assert.InRange(Global.gPlayerData.nOwnMoney, money + paid, money + paid + 20);
+        Assert.Contains("Text_gold_num: " + ExtendTool.GetFormatCoin(Global.gPlayerData.nOwnMoney, 2), host.Execute("screen"));
         host.Execute("quit");
         Assert.InRange((DateTime.Now - Global.gPlayerData.LastOffLineTime).TotalSeconds, 0, 2);
         Assert.Empty(Engine.Exceptions);

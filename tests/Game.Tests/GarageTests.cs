@@ -46,6 +46,8 @@ public class GarageTests
         Sandbox.Tap(host, "group_v/videoButton");
         host.Wait(3);
         Assert.Equal(26, Data.iOwnDiamond);
+        Assert.Contains("Text_diamond_num: 26", host.Execute("screen"));
+        Assert.Equal(2, Data.iCurUsedCarId);
         Assert.False(Sandbox.IsOpen("UINewCar"));
         host.Execute("drag gunsNode/1/gun_Icon gunsNode/3");
         host.Execute("drag gunsNode/3/gun_Icon gunsNode/2/gun_Icon");
