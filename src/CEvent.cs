@@ -180,8 +180,8 @@ public class EventManager
     }
 
     /// <summary>
-    /// Handlers run while this loop walks the live list, so a handler must not Add or Remove on the
-    /// same key during a Trigger, or the foreach throws.
+    /// Handlers run over a copy of the list, so a handler may Add or Remove on the same key during a
+    /// Trigger; the change counts from the next Trigger.
     /// </summary>
     static void TriggerFinal(string key, params object[] objlist)
     {
@@ -190,7 +190,7 @@ public class EventManager
         {
             //求出参数数量
             int paramLeng = objlist.Length;
-            foreach (Events events in list)
+            foreach (Events events in list.ToArray())
             {
                 // Only the count is checked, not the types. A handler added with Add<string> still
                 // receives Trigger<int>(key, 5), because the count is 1 on both sides, and

@@ -660,7 +660,7 @@ public class CarControl : MonoBehaviour
                         _tilt = TurnTiltAngle;
                         break;
                     case CarState.DriftRight:
-                        _tilt = TurnTiltAngle;
+                        _tilt = -TurnTiltAngle;
                         break;
                     default:
                         _tilt = 0;

@@ -28,7 +28,7 @@ public class CarItem
     bool isDarging;
     bool isInUpgardeTime;
     float period;
-    float curTime;
+    public float curTime;
     decimal earnings;
     bool m_CarBoxIsOpen = false;
     public bool IsMergeing = false;

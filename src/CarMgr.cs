@@ -134,7 +134,7 @@ public class CarMgr
         var m_cameraMgr = CarRoot.AddMissingComponent<CameraMgr>();
         if(setCamera)
         {
-            m_cameraMgr.SetTarget(m_CurCar);
+            m_cameraMgr.SetTarget(mCar);
         }
 
         Vector3 v = mCar.transform.localEulerAngles;

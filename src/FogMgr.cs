@@ -17,7 +17,7 @@ public class FogMgr
     
     public void OpenFog(Color color)
     {
-        RenderSettings.fog = false;
+        RenderSettings.fog = true;
         RenderSettings.fogMode = FogMode.Linear;
         RenderSettings.fogStartDistance = 45f;
         RenderSettings.fogEndDistance = 100f;

@@ -125,12 +125,12 @@ public class GameInit : MonoBehaviour
         if (isFocus2)
         {
             EventManager.Trigger(EventEnum.RefreshLineReward);
+            AppLog.OnResume();
         }
         else
         {
             Global.gPlayerData.LastOffLineTime = System.DateTime.Now;
             Global.gPlayerData.SaveData();
-            AppLog.OnResume();
         }
     }
 
@@ -148,7 +148,10 @@ public class GameInit : MonoBehaviour
         }
         else
         {
-            SendReportTurnTableLastTime();
+            if (UIGameMain.Instance != null)
+            {
+                SendReportTurnTableLastTime();
+            }
 
             Global.gPlayerData.LastOffLineTime = System.DateTime.Now;
             Global.gPlayerData.SaveData();

@@ -525,18 +525,18 @@ public partial class NewMapRoad
                 // SetGridMat.
                 road.transform.localScale = new Vector3(grid.scaleX, grid.scaleZ, 1);
                 item.material.mainTextureScale = new Vector2(grid.scaleX, grid.scaleZ);
-
-                //修正Offset 和前一个砖块相连
-                float lastZOffset = lastGrid.length + gridGap;
-                float lastXOffset = (lastGrid.width - grid.length) / 2f;
-                // Z and X take either the gap-plus-length step or the centring step, depending on
-                // whether the previous piece runs forward.
-                posZ -= (lastGrid.dir == E_MapGridDir.Forward) ? lastZOffset : lastXOffset;
-                posX -= (lastGrid.dir == E_MapGridDir.Forward) ? lastXOffset : lastZOffset;
-
-                road.transform.position = new Vector3(posX, lastGrid.liftHeight, posZ);
             }
         }
+
+        //修正Offset 和前一个砖块相连
+        float lastZOffset = lastGrid.length + gridGap;
+        float lastXOffset = (lastGrid.width - grid.length) / 2f;
+        // Z and X take either the gap-plus-length step or the centring step, depending on
+        // whether the previous piece runs forward.
+        posZ -= (lastGrid.dir == E_MapGridDir.Forward) ? lastZOffset : lastXOffset;
+        posX -= (lastGrid.dir == E_MapGridDir.Forward) ? lastXOffset : lastZOffset;
+
+        road.transform.position = new Vector3(posX, lastGrid.liftHeight, posZ);
         texture = null;
     }
 
@@ -654,8 +654,10 @@ public partial class NewMapRoad
 
 
                 srcpos = roadGrids[i].roadTrans.position;
-                float fdisx = Mathf.Abs(srcpos.x - roadGrids[i + 1].roadTrans.position.x);
-                float fdisz = Mathf.Abs(roadGrids[i].roadTrans.position.z - roadGrids[i + 1].roadTrans.position.z);
+                // An undefined grid has no road object; its placed position stands in for it.
+                Vector3 nextPos = roadGrids[i + 1].roadTrans != null ? roadGrids[i + 1].roadTrans.position : roadGrids[i + 1].position();
+                float fdisx = Mathf.Abs(srcpos.x - nextPos.x);
+                float fdisz = Mathf.Abs(roadGrids[i].roadTrans.position.z - nextPos.z);
                 // A larger X gap between this piece and the next means the road runs sideways. The
                 // point is put at the edge of the piece and moved 2 units along the run direction.
                 if (fdisx > fdisz)//说明是左右方向的环境达

@@ -9,7 +9,6 @@ using UnityEngine;
 public class PowerUpMgr
 {
     private static decimal m_ShopBuff = 1;
-    private static float curTime = 0f;
 
     //获取商店现在解锁到的车辆
     public static int getShopLockCarId()
@@ -109,7 +108,7 @@ public class PowerUpMgr
 
                 float interval = arr[i].m_CarDesc.gold_interval / 1000.0f;
 
-                curTime += deltaTime;
+                arr[i].curTime += deltaTime;
 
                 float rate = 1f;//双倍时间
 
@@ -126,7 +125,7 @@ public class PowerUpMgr
                 {
                     timer /= rate;
                 }
-                if (curTime >= timer)
+                if (arr[i].curTime >= timer)
                 {
                     //如果当前金钱+产生金钱出现最大值溢出，将其设置为最大值
                     if (Global.gPlayerData.nOwnMoney >= new decimal(-1,-1,-1,false,0) - (money))//检查溢出
@@ -137,7 +136,7 @@ public class PowerUpMgr
                     {
                         Global.gPlayerData.nOwnMoney += (money);
                     }
-                    curTime = 0;
+                    arr[i].curTime = 0;
                 }
             }
         }

@@ -182,6 +182,7 @@ public class SoundMgr
         if (source == null)
         {
             source = m_SourceObj.AddComponent<UnityEngine.AudioSource>();
+            source.volume = m_BGMusic.volume;
             SourceList.Add(source);
         }
         return source;

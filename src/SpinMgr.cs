@@ -36,8 +36,9 @@ public class SpinMgr
         long beginTick = Global.gPlayerData.LastOffLineTime.Ticks;
         long endTick = DateTime.Now.Ticks;
     
-        // The offline gap is converted to whole seconds, since one DateTime tick is 100 ns.
-        int time = (int)((endTick - beginTick) / 10000000L);
+        // The offline gap is converted to whole seconds, since one DateTime tick is 100 ns. With no
+        // offline time saved yet the gap is 0, so the first run starts a full interval.
+        int time = beginTick > 0 ? (int)((endTick - beginTick) / 10000000L) : 0;
         long totalTime= GameDefine.SPIN_MaxIntervalTimes;
         //  离线时间过长，计算出来了
         if (beginTick > 0 && Global.gPlayerData.SpinRewardNum < maxLuckDrawNum && time > totalTime)

@@ -22,20 +22,19 @@ public class TaskMgr
 
     public void Init() 
     {
-        // An empty dictionary means nothing is saved yet, so every task is built. A count that
-        // differs from the table only adds the missing IDs; no entry is ever removed.
+        // An empty dictionary means nothing is saved yet, so every task is built. Otherwise only the
+        // IDs the saved dictionary lacks are added; no entry is ever removed.
         if (Global.gPlayerData.TaskInfoDic.Count == 0)
         {
             InitTaskInfoDic();
         }
-        else if (Global.gPlayerData.TaskInfoDic.Count != Game.TableMgr.GetInstance().GetTaskDescList().Count)
+        else
         {
             AddTaskInfoDic();
         }
 
-        // Only the day of the month is compared, so a save from the 5th still matches on the 5th
-        // of a later month and no reset happens.
-        if (Global.gPlayerData.everyDayTask.Day != DateTime.Now.Day)
+        // The whole date is compared, so a save from the 5th of an earlier month resets too.
+        if (Global.gPlayerData.everyDayTask.Date != DateTime.Now.Date)
         {
             Reset();
             Global.gPlayerData.everyDayTask = DateTime.Now;

@@ -45,11 +45,11 @@ public class WeatherMgr
         var weatherDesc = m_WeatherList.Find(p => p.ID == id);
         for(int i = 0;i < m_CameraChildren.Length;i++)
         {
-            // Skipping the root keeps the camera object itself active.
-            if(m_CameraChildren[i] == m_CameraObj.transform)
+            // Only the weather objects right under the camera are switched; the root and the
+            // objects inside a weather object keep their own state.
+            if(m_CameraChildren[i].parent != m_CameraObj.transform)
                 continue;
-            // Exactly the descendants named CameraPrefab stay on. Every other descendant is turned
-            // off, including any child of the matching object.
+            // Exactly the child named CameraPrefab stays on. Every other child is turned off.
             if(m_CameraChildren[i].name == weatherDesc.CameraPrefab)
                 m_CameraChildren[i].gameObject.SetActive(true);
             else
@@ -57,7 +57,7 @@ public class WeatherMgr
         }
         for(int i = 0;i < m_LightChildren.Length;i++)
         {
-            if(m_LightChildren[i] == m_LightObj.transform)
+            if(m_LightChildren[i].parent != m_LightObj.transform)
                 continue;
             if(m_LightChildren[i].name == weatherDesc.LightPrefab)
                 m_LightChildren[i].gameObject.SetActive(true);

@@ -22,7 +22,8 @@ namespace Game
                 v_Eobj.transform.localPosition = vPos;
                 if (vDir != UnityEngine.Vector3.zero)
                     v_Eobj.transform.forward = vDir;
-                v_Eobj.transform.localRotation = UnityEngine.Quaternion.identity;
+                else
+                    v_Eobj.transform.localRotation = UnityEngine.Quaternion.identity;
                 var v_Play = ExtendTool.AddMissingComponent<Game.PlayEffect>(v_Eobj);
                 
                 v_Play.m_CallBack = action;

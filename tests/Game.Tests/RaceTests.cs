@@ -26,12 +26,14 @@ public class RaceTests
     public void RaceStartsAfterTheCountdownAndSteers() { Sandbox.Run(StartBody); }
     static void StartBody()
     {
-        Host host = Boot();
+        Host host = Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.curItemCarId[1] = 5; });
+        decimal money = Data.nOwnMoney;
         host.Execute("tap bottomNode/leftExpandNode/btnFight");
         Assert.True(Sandbox.IsOpen("UICountDown"));
         Assert.Equal("input is off\n", host.Execute("tap TimeText"));
         host.Wait(1.6f);
         Assert.True(Sandbox.IsOpen("UIProgress") && Sandbox.IsOpen("UIFight") && GameInit.g_Init.IsPlay);
+        Assert.True(RenderSettings.fog);
         Vector3 start = Car.position;
         host.Execute("press");
         host.Wait(0.3f);
@@ -44,6 +46,7 @@ public class RaceTests
         host.Wait(0.3f);
         Assert.Equal(yaw, Car.transform.eulerAngles.y);
         Assert.DoesNotContain("ProgressText: 0%", host.Execute("screen"));
+        Assert.True(Data.nOwnMoney - money >= 76.3m);   // the level 5 car pays on its own timer too
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -6,7 +6,7 @@ using Xunit;
 public class SpinSignInTests
 {
     [Fact]
-    public void FreeSpinsRefill() { Sandbox.Run(RefillBody); }
+    public void FreeSpinsRefill() { Sandbox.Run(RefillBody, FirstRunBody); }
 
     static void RefillBody()
     {
@@ -24,6 +24,13 @@ public class SpinSignInTests
         Assert.Equal(2, Global.gPlayerData.SpinRewardNum);
         Assert.InRange(Global.gPlayerData.SpinFreeTime, interval - 2, interval);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    static void FirstRunBody()
+    {
+        Sandbox.Boot(d => { d.iGuideId = GuideEnum.Complete; d.SpinRewardNum = 1; d.LastOffLineTime = default(DateTime); });
+        Assert.InRange(Global.gPlayerData.SpinFreeTime, GameDefine.SPIN_MaxIntervalTimes - 3, GameDefine.SPIN_MaxIntervalTimes);
+        Assert.Equal(1, Global.gPlayerData.SpinRewardNum);
     }
 
     [Fact]

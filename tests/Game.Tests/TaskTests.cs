@@ -22,7 +22,8 @@ public class TaskTests
     {
         Host host = BootPastGuide(data =>
         {
-            data.everyDayTask = DateTime.Now.AddDays(-1);
+            data.everyDayTask = DateTime.Now.AddMonths(-1);
+            for (int id = 101; id <= 113; id++) data.TaskInfoDic[id] = new TaskProgressInfo(id, 2, 3, 0, 1, 0);   // dropped from the table
             data.iMaxLockedCarId = 4;
             data.curItemCarId[0] = data.curItemCarId[1] = 4;
             data.TaskInfoDic[1] = new TaskProgressInfo(1, 1, 1, 0, 10, 9) { IsGet = true };
