@@ -152,6 +152,7 @@ public class ThirdPartAds : MonoBehaviour
         }
         if (m_miniSdk.isInterstitialAdLoaded)
         {
+            curTime = 0f;
             m_miniSdk.ShowInterstitialAd();
             m_OnInterstitialAdClose = onAdClose;
         }
@@ -194,6 +195,7 @@ public class ThirdPartAds : MonoBehaviour
         }
         if (m_miniSdk.isRewardedAdLoaded)
         {
+            curTime = 0f;
             m_miniSdk.ShowRewardedVideo();
         }
         else if (m_OnRewardAdback == null)

@@ -405,9 +405,9 @@ public class ThirdPartTTAds : MonoBehaviour
 
         Debug.Log("onRewardVideoClose");
 
-        LoadRewardVideoAndroid();
         DoRewardAdBack(m_bCanReward);
         m_bCanReward = false;
+        LoadRewardVideoAndroid();
     }
     /// <summary>
     /// 激励视频广告完成 
@@ -437,7 +437,7 @@ public class ThirdPartTTAds : MonoBehaviour
     public void onRewardVideoVerify(bool b, int i, string s)
     {
         Debug.Log("onRewardVideoVerify");
-        m_bCanReward = true;
+        m_bCanReward = b;
     }
 
 
@@ -502,8 +502,8 @@ public class ThirdPartTTAds : MonoBehaviour
     {
         Debug.Log("onFullScreenVideoClose");
 
-        LoadFullScreenVideoAndroid();
         DoIntersititialAdBack(true);
+        LoadFullScreenVideoAndroid();
     }
     /// <summary>
     /// 插屏视频广告完成 
@@ -520,7 +520,7 @@ public class ThirdPartTTAds : MonoBehaviour
     public void onFullScreenVideoSkip(string ID)
     {
         Debug.Log("onFullScreenVideoSkip");
-        DoIntersititialAdBack(false);
+        DoIntersititialAdBack(true);
     }
 
     #endregion
