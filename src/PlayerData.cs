@@ -38,7 +38,7 @@ public class PlayerData
     public int signInDays;                      //days signed in this cycle
     public DateTime signInTime;
     public int FreeGetCoinNum;                  //free coin claims today
-    public int FreeGetCoinTime;                 //day of month of the last claim
+    public int FreeGetCoinTime;                 //day number of the last claim
     public int MapFailCount;                    //fails on this level
     public int AdvScore;                        //score toward a full-screen ad
 

@@ -62,7 +62,7 @@ public class RankItem: MonoBehaviour
             rankIcon.gameObject.SetActive( false );
         }
 
-        if ( user != null )
+        if ( user != null && user.image != null )
         {
             Sprite sp = Sprite.Create( user.image, new Rect( 0, 0, user.image.width, user.image.height ), Icon.rectTransform.pivot, 1 );
             Icon.sprite = sp;

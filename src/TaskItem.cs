@@ -172,6 +172,8 @@ public class TaskItem : ItemCell
         {
 
             button.interactable = false;
+            m_GetText.gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
             priceText.SetText("unLock");
         }
     }

@@ -34,8 +34,8 @@ public class UIFeedback : UIPage
         title.SetText("recycleTitle");
         Text desc1 = this.RegistCompent<Text>("Desc1");
         desc1.SetText("recycleDesc1");
-        // The DaiBi count and the refund are fixed in Awake. Later DaiBi changes don't update the
-        // texts or the amount paid.
+        // The texts show the DaiBi count and the refund as they are in Awake; later DaiBi changes
+        // don't update them. The amount paid is worked out again on Yes.
         decimal daibi = Global.gPlayerData.iOwnDaiBi;
         
         // Example: 3 DaiBi at a rate of 5000 gives 15000 coins.
@@ -63,6 +63,7 @@ public class UIFeedback : UIPage
         // ends, and Yes only unlocks on the next Active.
         InteractableButton(false);
         m_YesBtn.interactable = false;
+        money = Global.gPlayerData.iOwnDaiBi * Excel_Conf.GetConfigIntValue(Excel_Conf.daibi_recycle);
         // The DaiBi balance is zeroed before the coins are credited.
         Global.gPlayerData.iOwnDaiBi = 0;
         Global.gPlayerData.ChangeMoney(money);

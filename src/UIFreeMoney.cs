@@ -43,8 +43,8 @@ public class UIFreeMoney : UIPage {
 
     private void GetReward() {
         Global.gPlayerData.FreeGetCoinNum++;
-        // Only the day of the month is stored; GetCoinNum compares it to reset the daily count.
-        Global.gPlayerData.FreeGetCoinTime = System.DateTime.Now.Day;
+        // The day is stored as a day number, so GetCoinNum resets the daily count on any other date.
+        Global.gPlayerData.FreeGetCoinTime = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
         Global.gPlayerData.ChangeMoney(money);
     }
     private void OnCloseClick(string obj) {
@@ -57,7 +57,7 @@ public class UIFreeMoney : UIPage {
     /// </summary>
     private decimal GetCoinNum() {
         int day = Global.gPlayerData.FreeGetCoinTime;
-        int now = System.DateTime.Now.Day;
+        int now = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
         if (now != day) {
             Global.gPlayerData.FreeGetCoinNum = 0;
         }

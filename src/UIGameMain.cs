@@ -1262,7 +1262,7 @@ public class UIGameMain : UIPage
         base.Hide();
         isActive = false;
         OpenBox();
-        EventManager.Remove(EventEnum.MoneyEffectPlayUpdate, PlayDiamondIconScaleAnimation);
+        EventManager.Remove<MoneyType>(EventEnum.MoneyEffectPlayUpdate, MoneyEffectPlayUpdate);
     }
 
     private void OpenBox()
@@ -1310,7 +1310,7 @@ public class UIGameMain : UIPage
 
     private void RefreshLoginRedPoint()
     {
-        var isOpen = Global.gPlayerData.signInTime.Month == System.DateTime.Now.Month && Global.gPlayerData.signInTime.Day == System.DateTime.Now.Day;
+        var isOpen = Global.gPlayerData.signInTime.Year == System.DateTime.Now.Year && Global.gPlayerData.signInTime.Month == System.DateTime.Now.Month && Global.gPlayerData.signInTime.Day == System.DateTime.Now.Day;
         if (isOpen && Global.gPlayerData.signInDays == 0)
         {
             m_SignInRedPoint.gameObject.SetActive(true);

@@ -138,9 +138,14 @@ public class UIShopOtherListView : MonoBehaviour
         _UiList = transform.Find("OtherScrollView").GetComponent<VerticalScrollMove>();
         int count = ItemMgr.GetInstance().GetItemList().Count;
         _UiList.InitListData<ShopOtherItem>(count);
-        // Added in Awake and never removed, so the handler stays registered while the page object
-        // exists.
+        // Added in Awake and removed in OnDestroy, so the handler stays registered while the page
+        // object exists.
         EventManager.Add(EventEnum.RefreshShopOtherList, refresh);
+    }
+
+    void OnDestroy()
+    {
+        EventManager.Remove(EventEnum.RefreshShopOtherList, refresh);
     }
 
     private void OnEnable()

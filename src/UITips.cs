@@ -46,7 +46,7 @@ public class UITips : UIPage
         // fighting over the position.
         if (m_FinishTween != null)
         {
-            DOTween.Kill(m_FinishTween.id);
+            m_FinishTween.Kill();
         }
         
         m_FinishTween = DOTween.To(() => front, x => front = x, EndH, 0.3f)

@@ -22,7 +22,6 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal bool started, killed;
         internal object target;
-        public object id;
 
 
         public void Kill(bool complete = false)
@@ -204,19 +203,6 @@ namespace DG.Tweening
         {
             return Add(new ValueTweener<Color>(getter, setter, endValue, duration,
                 (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t)));
-        }
-
-
-        public static int Kill(object targetOrId)
-        {
-            int n = 0;
-            foreach (var t in s_Tweens.ToArray())
-            {
-                if (t.killed || !(Equals(t.id, targetOrId) || Equals(t.target, targetOrId))) continue;
-                t.Kill();
-                n++;
-            }
-            return n;
         }
 
     }

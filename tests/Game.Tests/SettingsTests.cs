@@ -96,13 +96,19 @@ public class SettingsTests
 
     static void RecycleDaiBiIntoCoinsBody()
     {
-        Host host = TaskTests.BootPastGuide(data => { data.iOwnDaiBi = 2; });
+        Host host = TaskTests.BootPastGuide(data => { data.iOwnDaiBi = 2; data.nOwnMoney = 15000; });
         host.Execute("tap leftTopNode/Btns/recycleBtn");
         host.Wait(1);
         Assert.Contains("moneyNum: 10K", host.Execute("screen"));
+        Sandbox.Tap(host, "UIFeedback/CloseBtn");
+        Sandbox.Tap(host, "leftTopNode/img_gold_res_bg/moneybutton");
+        Sandbox.Tap(host, "centerNode/exchangeBtn");
+        Sandbox.Tap(host, "UIExchange/CloseBtn");
+        Assert.Equal(3m, Global.gPlayerData.iOwnDaiBi);
+        Sandbox.Tap(host, "leftTopNode/Btns/recycleBtn");
         decimal money = Global.gPlayerData.nOwnMoney;
         host.Execute("tap yesBtn");
-        Assert.InRange(Global.gPlayerData.nOwnMoney - money, 10000, 10050);
+        Assert.InRange(Global.gPlayerData.nOwnMoney - money, 15000, 15050);
         Assert.Equal(0m, Global.gPlayerData.iOwnDaiBi);
         Assert.Null(host.Find("leftTopNode/Btns/recycleBtn"));
         Assert.Empty(Engine.Exceptions);
