@@ -53,13 +53,13 @@ public class GameInit : MonoBehaviour
 		{
 			Application.Quit();
 		}
-		float tempTime = Time.deltaTime;
+		float deltaTime = Time.deltaTime;
 
 		if (UIGameMain.Instance != null) {
 			if (UIGameMain.Instance.isActive) {
-				UIGameMain.Instance.OnUpdate (tempTime);
+				UIGameMain.Instance.OnUpdate (deltaTime);
 			} else {
-				PowerUpMgr.RefreshAllCarEarnings (tempTime);
+				PowerUpMgr.RefreshAllCarEarnings (deltaTime);
 			}
 		}
 
@@ -67,7 +67,7 @@ public class GameInit : MonoBehaviour
 		// event once.
 		if(Global.gPlayerData.fFreeGetCarTime>0)
 		{
-			Global.gPlayerData.fFreeGetCarTime-=tempTime;
+			Global.gPlayerData.fFreeGetCarTime-=deltaTime;
 			if(Global.gPlayerData.fFreeGetCarTime<=0)
 			{
                 Global.gPlayerData.fFreeGetCarTime = 0;                
@@ -75,21 +75,21 @@ public class GameInit : MonoBehaviour
 			}
 		}
 		if (Global.gPlayerData.FreeBonusTime > 0) {
-			Global.gPlayerData.FreeBonusTime -= tempTime;
+			Global.gPlayerData.FreeBonusTime -= deltaTime;
 			if (Global.gPlayerData.FreeBonusTime <= 0) {
 				Global.gPlayerData.FreeBonusTime = 0;
 				EventManager.Trigger (EventEnum.FreeBonusTime);
 			}
 		}
 		if (Global.gPlayerData.Money5Time > 0) {
-			Global.gPlayerData.Money5Time -= tempTime;
+			Global.gPlayerData.Money5Time -= deltaTime;
 			if (Global.gPlayerData.Money5Time <= 0) {
                 Global.gPlayerData.Money5Time = 0;
 				EventManager.Trigger (EventEnum.Refresh_5_SpeedUp);
 			}
 		}
 		if (Global.gPlayerData.ShowFreeBonusTime > 0) {
-			Global.gPlayerData.ShowFreeBonusTime -= tempTime;
+			Global.gPlayerData.ShowFreeBonusTime -= deltaTime;
 			if (Global.gPlayerData.ShowFreeBonusTime <= 0) {
                 Global.gPlayerData.ShowFreeBonusTime = 0;
 				EventManager.Trigger (EventEnum.ShowFreeBonusTime);
@@ -98,7 +98,7 @@ public class GameInit : MonoBehaviour
 
 		if (Global.gPlayerData.speedUp != null && Global.gPlayerData.speedUp.durationTime > 0) {
 			if (Global.gPlayerData.speedUp.durationTime > 0) {
-				Global.gPlayerData.speedUp.durationTime -= tempTime;
+				Global.gPlayerData.speedUp.durationTime -= deltaTime;
 			}
 			if (Global.gPlayerData.speedUp.durationTime <= 0) {
                 Global.gPlayerData.speedUp.durationTime = 0;
@@ -109,7 +109,7 @@ public class GameInit : MonoBehaviour
 		// once because the guard skips non-positive values.
 		if(Global.gPlayerData.SpinFreeTime>0)
 		{
-			Global.gPlayerData.SpinFreeTime -=tempTime;
+			Global.gPlayerData.SpinFreeTime -=deltaTime;
 			if (Global.gPlayerData.SpinFreeTime <= 0) {
 				EventManager.Trigger (EventEnum.SpinTimeComplete);
 			}
@@ -120,9 +120,9 @@ public class GameInit : MonoBehaviour
     /// Focus loss and pause both save, so whichever callback comes first stores a current
     /// LastOffLineTime.
     /// </summary>
-    void OnApplicationFocus(bool isFocus2)
+    void OnApplicationFocus(bool hasFocus)
     {
-        if (isFocus2)
+        if (hasFocus)
         {
             EventManager.Trigger(EventEnum.RefreshLineReward);
             AppLog.OnResume();
@@ -134,11 +134,11 @@ public class GameInit : MonoBehaviour
         }
     }
 
-    void OnApplicationPause(bool isFocus2)
+    void OnApplicationPause(bool isPaused)
     {
         // The flag is false on resume and true when pausing, which reports the spin wait and
         // saves.
-        if (!isFocus2)
+        if (!isPaused)
         {
             EventManager.Trigger(EventEnum.RefreshLineReward);
             if (UIGameMain.Instance != null)

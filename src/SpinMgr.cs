@@ -16,9 +16,9 @@ public class SpinMgr
     {
         if (Global.gPlayerData.SpinRewardNum < maxLuckDrawNum)
         {
-            int time = maxLuckDrawNum - Global.gPlayerData.SpinRewardNum;
-            if(time > 1) {
-                return Global.gPlayerData.SpinFreeTime + GameDefine.SPIN_MaxIntervalTimes * (time - 1);
+            int remainNum = maxLuckDrawNum - Global.gPlayerData.SpinRewardNum;
+            if(remainNum > 1) {
+                return Global.gPlayerData.SpinFreeTime + GameDefine.SPIN_MaxIntervalTimes * (remainNum - 1);
             }
             return Global.gPlayerData.SpinFreeTime;
         }
@@ -39,18 +39,18 @@ public class SpinMgr
         // The offline gap is converted to whole seconds, since one DateTime tick is 100 ns. With no
         // offline time saved yet the gap is 0, so the first run starts a full interval.
         int time = beginTick > 0 ? (int)((endTick - beginTick) / 10000000L) : 0;
-        long totalTime= GameDefine.SPIN_MaxIntervalTimes;
+        long intervalTime= GameDefine.SPIN_MaxIntervalTimes;
         //  离线时间过长，计算出来了
-        if (beginTick > 0 && Global.gPlayerData.SpinRewardNum < maxLuckDrawNum && time > totalTime)
+        if (beginTick > 0 && Global.gPlayerData.SpinRewardNum < maxLuckDrawNum && time > intervalTime)
         {
 
             // One spin is added per full interval offline, and the leftover counts toward the next
             // spin. For example, 2.5 intervals offline gives 2 spins and leaves half an interval
             // on the timer.
-            Global.gPlayerData.SpinRewardNum += (int)Mathf.Floor(time / totalTime);
+            Global.gPlayerData.SpinRewardNum += (int)Mathf.Floor(time / intervalTime);
             if (Global.gPlayerData.SpinRewardNum<maxLuckDrawNum)
             {
-                Global.gPlayerData.SpinFreeTime = totalTime - (time % totalTime);
+                Global.gPlayerData.SpinFreeTime = intervalTime - (time % intervalTime);
               
             }
             else
@@ -60,12 +60,12 @@ public class SpinMgr
             }
             EventManager.Trigger(EventEnum.RefreshSpinRedPoint);
         }
-        else if (time < totalTime)
+        else if (time < intervalTime)
         {
             if (Global.gPlayerData.SpinFreeTime <= 0)
             {
                 //  第一次初始化过来
-                Global.gPlayerData.SpinFreeTime = totalTime - time;
+                Global.gPlayerData.SpinFreeTime = intervalTime - time;
             }
             else if (Global.gPlayerData.SpinFreeTime > time)
             {
@@ -83,7 +83,7 @@ public class SpinMgr
                 }
                 else
                 {
-                    Global.gPlayerData.SpinFreeTime = totalTime;
+                    Global.gPlayerData.SpinFreeTime = intervalTime;
                 }
                 EventManager.Trigger(EventEnum.RefreshSpinRedPoint);
             }

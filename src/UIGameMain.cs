@@ -80,7 +80,7 @@ public class UIGameMain : UIPage
     private readonly Color grayColor = new Color(1f, 1f, 1f, 0.7f);
     private readonly Vector3 dragScale = new Vector3(1.2f, 1.2f, 1.2f);
     private Vector3 scale = Vector3.zero;
-    private Vector3 scale1 = new Vector3(1.2f, 1.2f, 1.2f);
+    private Vector3 trashDragScale = new Vector3(1.2f, 1.2f, 1.2f);
     private RectTransform img_diamond_res_bg;
     private RectTransform img_money_res_bg;
 
@@ -252,7 +252,7 @@ public class UIGameMain : UIPage
         if (isDrag)
         {
             _btnTrash.color = Color.white;
-            var tweener = DOTween.To(() => Vector3.one, x => scale = x, scale1, t).SetEase(Ease.Linear);
+            var tweener = DOTween.To(() => Vector3.one, x => scale = x, trashDragScale, t).SetEase(Ease.Linear);
             tweener.OnUpdate(() =>
             {
                 _btnTrash.transform.localScale = scale;
@@ -263,7 +263,7 @@ public class UIGameMain : UIPage
             _btnTrash.color = grayColor;
             if (_btnTrash.transform.localScale.x > 1)
             {
-                var tweener = DOTween.To(() => scale1, x => scale = x, Vector3.one, t).SetEase(Ease.Linear);
+                var tweener = DOTween.To(() => trashDragScale, x => scale = x, Vector3.one, t).SetEase(Ease.Linear);
                 tweener.OnUpdate(() =>
                 {
                     _btnTrash.transform.localScale = scale;
@@ -298,7 +298,7 @@ public class UIGameMain : UIPage
     {
         var time = System.DateTime.Now - Global.gPlayerData.LastOffLineTime;
         //用于计算两个日期的相关信息
-        if (time.TotalSeconds < (double)5 * 60)
+        if (time.TotalSeconds < 5 * 60)
         {//5分钟
             return;
         }
@@ -607,7 +607,7 @@ public class UIGameMain : UIPage
         {
             if (Global.gPlayerData.speedUp != null && Global.gPlayerData.speedUp.durationTime > 0f)
             {
-                var time = Util.ChageSecondsToMinutes((int)Mathf.CeilToInt(Global.gPlayerData.speedUp.durationTime));
+                var time = Util.ChageSecondsToMinutes(Mathf.CeilToInt(Global.gPlayerData.speedUp.durationTime));
                 _SpeedUpText.text = time;
             }
         });
@@ -627,8 +627,7 @@ public class UIGameMain : UIPage
         string moneySpeedStr = moneySpeedNum * 100 + "%";
         ExtendTool.SetText(m_SpeedBuffText, "speedNums", moneySpeedStr);
         string str = Util.GetTransLationText("speedDesc");
-        decimal money = PowerUpMgr.getEarnings(m_MergeCarMgr._arrayItem);
-        moneySpeed = money;
+        moneySpeed = PowerUpMgr.getEarnings(m_MergeCarMgr._arrayItem);
         decimal totalSpeed = (decimal)moneyShopNum * moneySpeedNum;
         ExtendTool.FormatCoin(_earningsText, moneySpeed * totalSpeed, 2, str, 1);
     }
@@ -645,10 +644,10 @@ public class UIGameMain : UIPage
             return;
         }
         var time = System.DateTime.Now - Global.gPlayerData.LastOffLineTime;
-        int onLineTimeSecond = (int)time.TotalSeconds;
-        int onLineTimeMinute = (int)time.TotalMinutes;
-        JudgeOfflineTimeFreeCar(onLineTimeSecond);
-        if (onLineTimeSecond < 120)
+        int offLineTimeSecond = (int)time.TotalSeconds;
+        int offLineTimeMinute = (int)time.TotalMinutes;
+        JudgeOfflineTimeFreeCar(offLineTimeSecond);
+        if (offLineTimeSecond < 120)
         {
             return;
         }
@@ -663,20 +662,20 @@ public class UIGameMain : UIPage
             var minTime = info.min_time;
             var maxTime = info.max_time;
             var multiple = info.revenue_multiple;
-            if (onLineTimeMinute > minTime)
+            if (offLineTimeMinute > minTime)
             {
                 float timeInEachRange = 0;
-                if (onLineTimeMinute >= maxTime)
+                if (offLineTimeMinute >= maxTime)
                 {
                     timeInEachRange = (maxTime - minTime);
                 }
                 else
                 {
-                    timeInEachRange = (onLineTimeMinute - minTime);
+                    timeInEachRange = (offLineTimeMinute - minTime);
                 }
 
-                var tempMoney = moneySpeedPerMinute * (decimal)timeInEachRange * (decimal)multiple;
-                moneyOfflineNum = moneyOfflineNum + tempMoney;
+                var moneyInRange = moneySpeedPerMinute * (decimal)timeInEachRange * (decimal)multiple;
+                moneyOfflineNum = moneyOfflineNum + moneyInRange;
             }
             else
             {
@@ -693,11 +692,11 @@ public class UIGameMain : UIPage
 
     private void JudgeOfflineTimeFreeCar(int seconds)
     {
-        int explainedTime = GameDefine.FreeDropCarTime;
-        int freeCarNum = seconds / explainedTime;
+        int dropCarTime = GameDefine.FreeDropCarTime;
+        int freeCarNum = seconds / dropCarTime;
         freeCarNum = freeCarNum > GameDefine.OfflineFreeDropCarNum ? GameDefine.OfflineFreeDropCarNum : freeCarNum;
-        int noHaveLightGreenZone = m_MergeCarMgr.GetNoHaveCarsLength();
-        freeCarNum = freeCarNum >= noHaveLightGreenZone ? noHaveLightGreenZone : freeCarNum;
+        int emptyGridNum = m_MergeCarMgr.GetNoHaveCarsLength();
+        freeCarNum = freeCarNum >= emptyGridNum ? emptyGridNum : freeCarNum;
         if (freeCarNum > 0)
         {
             PowerUpMgr.CreateFreeDropCar(freeCarNum);
@@ -718,9 +717,9 @@ public class UIGameMain : UIPage
         setEarningsText();
     }
 
-    void SelectCars(int obj)
+    void SelectCars(int carId)
     {
-        Global.gPlayerData.iCurUsedCarId = obj;
+        Global.gPlayerData.iCurUsedCarId = carId;
         CarMgr.GetInstance().CreateCar();
         loadCarModel();
     }
@@ -878,8 +877,8 @@ public class UIGameMain : UIPage
         m_FreeCars.gameObject.SetActive(false);
 
         m_SpinRedPoint = RegistCompent<Image>("rightTopNode/SpinBtn/spinRedPoint");
-        var msinRedText = RegistCompent<Text>("rightTopNode/SpinBtn/spinRedPoint/text");
-        ExtendTool.SetText(msinRedText, "mianfei");
+        var spinRedText = RegistCompent<Text>("rightTopNode/SpinBtn/spinRedPoint/text");
+        ExtendTool.SetText(spinRedText, "mianfei");
 
         m_SignInRedPoint = RegistCompent<Image>("leftTopNode/Btns/LoginBtn/loginRedPoint");
         m_TaskRedPoint = RegistCompent<Image>("rightTopNode/TaskBtn/taskRedPoint");
@@ -1107,7 +1106,7 @@ public class UIGameMain : UIPage
         });
     }
 
-    private void PlayEarningsTextUp(decimal Txt, Vector3 pos)
+    private void PlayEarningsTextUp(decimal earnings, Vector3 pos)
     {
         if (!isActived) return;
         Transform item = PoolHelper.Inst.Spawn<Transform>(_earningTrans);
@@ -1117,7 +1116,7 @@ public class UIGameMain : UIPage
             item.localScale = Vector3.one;
         }
         item.localPosition = pos;
-        ExtendTool.FormatCoin(item.Find("Text").GetComponent<Text>(), Txt, 2, "+$");
+        ExtendTool.FormatCoin(item.Find("Text").GetComponent<Text>(), earnings, 2, "+$");
         PoolHelper.Inst.Recycle<Transform>(_earningTrans, item, .5f);
     }
 
@@ -1345,7 +1344,7 @@ public class UIGameMain : UIPage
         {
             m_MaxText.gameObject.SetActive(false);
             UserLevelDataDesc data = Game.TableMgr.GetInstance().GetUserLevelDataDesc(Global.gPlayerData.iPlayerLv);
-            m_LvExpSlider.value = (float)Global.gPlayerData.iPlayerExp / (float)data.level_up_exp;
+            m_LvExpSlider.value = (float)Global.gPlayerData.iPlayerExp / data.level_up_exp;
         }
         m_LvText.text = Global.gPlayerData.iPlayerLv.ToString();
     }

@@ -63,9 +63,9 @@ public class UISelectCar : UIPage {
 		var count = list.Count;
 		for (int i = 0; i < count; i++) {
 			var item = GameObject.Instantiate (prefabItem, prefabItem.transform.parent) ;
-			var temp = item.AddComponent<selectCarItem>();
-			temp.Init (list[i]);
-			items.Add (temp);
+			var selectItem = item.AddComponent<selectCarItem>();
+			selectItem.Init (list[i]);
+			items.Add (selectItem);
 		}
 		// The scroll view reports when it is ready; only then can it be jumped to the car in use
 		// (ID 1 lands on page 0) and the labels filled.

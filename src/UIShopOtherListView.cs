@@ -21,7 +21,7 @@ public class ShopOtherItem : ItemCell
     private Text m_numTxt;
     private Text m_BuyText;
     private BuyTypeEnum curState;
-    private Item carData;
+    private Item itemData;
 
     public override void Init(GameObject go)
     {
@@ -50,28 +50,28 @@ public class ShopOtherItem : ItemCell
 
         // The price is checked before it is taken, so ConsumeMoney is only reached when the coins
         // cover it.
-        if (Global.gPlayerData.JudgeMoneyIsFull(carData.item.price))
+        if (Global.gPlayerData.JudgeMoneyIsFull(itemData.item.price))
         {
-            Global.gPlayerData.ConsumeMoney(carData.item.price); // 购买成功 扣除相应的金币
+            Global.gPlayerData.ConsumeMoney(itemData.item.price); // 购买成功 扣除相应的金币
                                                                  // 执行购买后的物品
                                                                  // 加一个购买的计数
-            if (Global.gPlayerData.buyItemDic.ContainsKey(carData.item.ID))
+            if (Global.gPlayerData.buyItemDic.ContainsKey(itemData.item.ID))
             {
-                Global.gPlayerData.buyItemDic[carData.item.ID] ++;
+                Global.gPlayerData.buyItemDic[itemData.item.ID] ++;
             }
             else
             {
-                Global.gPlayerData.buyItemDic.Add(carData.item.ID,1);
+                Global.gPlayerData.buyItemDic.Add(itemData.item.ID,1);
             }
             // Type 1 and type 2 items report different analytics events; any other type reports
             // nothing.
-            if (carData.item.type == 1)
+            if (itemData.item.type == (int)ShopItemEffectType.Add)
             {
-                ThirdPartEventTool.UnitBuyGainCard(carData.item.level);
+                ThirdPartEventTool.UnitBuyGainCard(itemData.item.level);
             
-            }else if (carData.item.type == 2)
+            }else if (itemData.item.type == (int)ShopItemEffectType.Discount)
             {
-                ThirdPartEventTool.UnitBuyDiscountCard(carData.item.level);
+                ThirdPartEventTool.UnitBuyDiscountCard(itemData.item.level);
             
             }
             // Redraws every row so the new buy state and affordability show at once.
@@ -89,15 +89,15 @@ public class ShopOtherItem : ItemCell
         List<Item> allItems = ItemMgr.GetInstance().GetItemList();
         // The index must be within the ItemMgr list; the list view was sized to that count in
         // Awake.
-        carData = allItems[index];
-        ExtendTool.SetText(nameText, carData.item.name, carData.item.level.ToString());
-        ExtendTool.SetText(descText, carData.item.desc, carData.item.value.ToString());
-        m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + carData.item.icon);
-        m_numTxt.text = carData.item.value + "%";
+        itemData = allItems[index];
+        ExtendTool.SetText(nameText, itemData.item.name, itemData.item.level.ToString());
+        ExtendTool.SetText(descText, itemData.item.desc, itemData.item.value.ToString());
+        m_Icon.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + itemData.item.icon);
+        m_numTxt.text = itemData.item.value + "%";
 
 
-        decimal price = carData.item.price;
-        curState = carData.curType;
+        decimal price = itemData.item.price;
+        curState = itemData.curType;
         // Every widget is reset to the buyable layout before the switch, because rows are reused
         // and would otherwise keep the last item's state.
         diamondIconImg.gameObject.SetActive(true);
