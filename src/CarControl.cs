@@ -198,10 +198,10 @@ public class CarControl : MonoBehaviour
     {
         get
         {
-            var pos = m_CurMoveDir;
-            pos.y = 0;
+            var dir = m_CurMoveDir;
+            dir.y = 0;
             // True when the flat heading is within about 25 degrees of -x (dot of at least 0.9).
-            return Vector3.Dot(pos, Vector3.left) >= 0.9f;
+            return Vector3.Dot(dir, Vector3.left) >= 0.9f;
         }
     }
     #endregion
@@ -421,39 +421,39 @@ public class CarControl : MonoBehaviour
             return;
         }
         float fMove = m_fCurMoveSpeed * fDeltaTime;
-        float fVal = m_fCurMoveSpeed * DriftControl;
+        float fRadius = m_fCurMoveSpeed * DriftControl;
         // The turn angle is distance / (speed × DriftControl), so speed cancels out. With
         // DriftControl 2 at 60 fps, each frame turns (1/60)/2 ≈ 0.0083 rad, and a 90° turn takes
         // about 3.1 s.
-        float angle = ((m_eState == CarState.DriftLeft ? -1 : 1) * fMove / fVal);
+        float angle = ((m_eState == CarState.DriftLeft ? -1 : 1) * fMove / fRadius);
         m_CurMoveDir = RotateByY(m_CurMoveDir, angle);
         TestEndDrift();
     }
     /// <summary> 测试弓背是否漂移结束 </summary>
     private bool TestEndDrift()
     {
-        float flag = 0;
+        float fEndValue = 0;
         if (m_eState == CarState.DriftLeft)
         {
             // DriftLeft turns from -z toward -x, and it ends once z is no longer negative.
-            if (m_CurMoveDir.z >= flag)
+            if (m_CurMoveDir.z >= fEndValue)
             {
                 m_eState = CarState.Move;
             }
             else
             {
-                return (flag - m_CurMoveDir.z) < 0.05f;
+                return (fEndValue - m_CurMoveDir.z) < GameDefine.Drift_Effect_Enable_Sin;
             }
         }
         if (m_eState == CarState.DriftRight)
         {
-            if (m_CurMoveDir.x >= flag)
+            if (m_CurMoveDir.x >= fEndValue)
             {
                 m_eState = CarState.Move;
             }
             else
             {
-                return (flag - m_CurMoveDir.x) < 0.05f;
+                return (fEndValue - m_CurMoveDir.x) < GameDefine.Drift_Effect_Enable_Sin;
             }
         }
         return true;
@@ -464,11 +464,11 @@ public class CarControl : MonoBehaviour
     /// </summary>
     private static Vector3 RotateByY(Vector3 p, float radian)
     {
-        float newX = (float)Math.Cos(radian);
-        float newZ = (float)Math.Sin(radian);
+        float cos = (float)Math.Cos(radian);
+        float sin = (float)Math.Sin(radian);
         float oldX = p.x;
-        p.x = oldX * newX - p.z * newZ;
-        p.z = oldX * newZ + p.z * newX;
+        p.x = oldX * cos - p.z * sin;
+        p.z = oldX * sin + p.z * cos;
         return p;
     }
 
@@ -499,7 +499,7 @@ public class CarControl : MonoBehaviour
         {
             // The revive page is offered only from level 15 on and when progress is at least 40;
             // below that the run fails at once.
-            if (Global.gPlayerData.iMapLevel >= 15 && CarMgr.GetInstance().getcurProgress() >= 40)
+            if (Global.gPlayerData.iMapLevel >= GameDefine.Resurgence_Start_Level && CarMgr.GetInstance().getcurProgress() >= 40)
             {//15关后,大于40%才弹出现复活界面 
                 PageMgr.ShowPage<UIResurgence>(m_DieGridIndex);
             }
@@ -701,10 +701,10 @@ public class CarControl : MonoBehaviour
 
                 .OnUpdate(() =>
                 {
-                    Vector3 dd = m_Trans.eulerAngles;
-                    dd.y = startVal;
-                    dd.z = this.tilt;
-                    m_Trans.eulerAngles = dd;
+                    Vector3 angles = m_Trans.eulerAngles;
+                    angles.y = startVal;
+                    angles.z = this.tilt;
+                    m_Trans.eulerAngles = angles;
                 });
     }
 
@@ -1059,15 +1059,14 @@ public class CarControl : MonoBehaviour
             {
                 if (tran_item.name == item)
                 {
-                    Transform temp = tran_item;
-                    if (temp != null)
+                    if (tran_item != null)
                     {
                         CarWheelType type = CarWheelType.Left;
-                        if (temp.name.Contains("R"))
+                        if (tran_item.name.Contains("R"))
                         {
                             type = CarWheelType.Right;
                         }
-                        CarWheel scp = temp.gameObject.AddMissingComponent<CarWheel>();
+                        CarWheel scp = tran_item.gameObject.AddMissingComponent<CarWheel>();
                         scp.Init(m_fCurMoveSpeed, type);
                         m_ListWheel.Add(scp);
                     }
@@ -1166,12 +1165,12 @@ public class CarControl : MonoBehaviour
             }
             // A zero point means there are no more guide points. Each point reached within 12
             // units moves the index on and swaps between press and release.
-            Vector3 points = NewMapRoad.Inst().GetNextAutoPoint(m_GuideSubIndex);
-            if (points == Vector3.zero)
+            Vector3 point = NewMapRoad.Inst().GetNextAutoPoint(m_GuideSubIndex);
+            if (point == Vector3.zero)
             {
                 return;
             }
-            float dis = Vector3.Distance(m_Trans.position, points);
+            float dis = Vector3.Distance(m_Trans.position, point);
             if (dis <= 12)
             {
                 bool isDown = m_GuideSubIndex % 2 == 0;

@@ -50,8 +50,8 @@ public class PowerUpMgr
     //获取车辆的收益
     public static decimal getCarEarings(int carid)
     {
-        var temp = TableMgr.GetInstance().GetCarDesc(carid);
-        return temp.output_gold_second;
+        var carDesc = TableMgr.GetInstance().GetCarDesc(carid);
+        return carDesc.output_gold_second;
     }
     //获取车辆的基础价格
     public static decimal getShopPirce(int gunId)
@@ -61,10 +61,8 @@ public class PowerUpMgr
         // Each purchase multiplies the price by add_gold. For example, buy_gold 100, add_gold 1.07
         // and 2 purchases give 100 × 1.1449 = 114.49. buyCarsNum is indexed by car id minus 1, and
         // the power is computed in float.
-        float purchaseTimes = Mathf.Pow(gunInfo.add_gold, Global.gPlayerData.buyCarsNum[gunId - 1]);
-        decimal gunPrice = gunInfo.buy_gold * (decimal)purchaseTimes;
-
-        return gunPrice;
+        float priceRate = Mathf.Pow(gunInfo.add_gold, Global.gPlayerData.buyCarsNum[gunId - 1]);
+        return gunInfo.buy_gold * (decimal)priceRate;
     }
     //获取总收益
     public static decimal getEarnings(List<CarItem> arr)
@@ -225,17 +223,17 @@ public class PowerUpMgr
         int maxGunId = Global.gPlayerData.iMaxLockedCarId;
         if (isAD)
         {
-            ADCarsDesc temp = TableMgr.GetInstance().GetADCarsDesc(maxGunId);
+            ADCarsDesc adDesc = TableMgr.GetInstance().GetADCarsDesc(maxGunId);
 
-            random_weightList = temp.random_weightList;
-            random_levelList = temp.random_levelList;
+            random_weightList = adDesc.random_weightList;
+            random_levelList = adDesc.random_levelList;
         }
         else
         {
-            FreeCarsDesc temp = TableMgr.GetInstance().GetFreeCarsDesc(maxGunId);
+            FreeCarsDesc freeDesc = TableMgr.GetInstance().GetFreeCarsDesc(maxGunId);
 
-            random_weightList = temp.random_weightList;
-            random_levelList = temp.random_levelList;
+            random_weightList = freeDesc.random_weightList;
+            random_levelList = freeDesc.random_levelList;
         }
 
         int totalWeight = 0;

@@ -14,7 +14,7 @@ public class UIOfflineMoney : UIPage
 
     private Button m_VideoBtn;
     
-    private Text num;
+    private Text numText;
 
     private decimal money;
     public UIOfflineMoney() : base(UIType.PopUp, UIMode.DoTween, UICollider.None)
@@ -34,7 +34,7 @@ public class UIOfflineMoney : UIPage
         m_DiamondBtn = RegistBtnAndClick("DiamondBtn", OnDiamondClick);
         m_VideoBtn = RegistBtnAndClick("VideoBtn", OnVideoClick);
 
-        num = this.RegistCompent<Text>("num");
+        numText = this.RegistCompent<Text>("num");
         
         this.RegistCompent<Text>("TitleLabel").SetText("OfflineBonus");
         this.RegistCompent<Text>("TitleLabel/txt").SetText("GetFreeCoin");
@@ -101,7 +101,7 @@ public class UIOfflineMoney : UIPage
         // m_data must be a boxed decimal; unboxing an int or double here throws
         // InvalidCastException.
         money = (decimal)m_data;
-        num.FormatCoin(money);
+        numText.FormatCoin(money);
 
     }
 

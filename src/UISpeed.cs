@@ -10,7 +10,7 @@ public class UISpeed : UIPage
     private int m_BuySpeedDiamond;  //钻石加速价格
 
     private Slider m_Slider;
-    private float m_CurSpeedTime;
+    private float m_MaxSpeedTime;
     /// <summary>
     /// The slider's full range is twelve times one purchase of speed-up time.
     /// </summary>
@@ -27,7 +27,7 @@ public class UISpeed : UIPage
     {
         base.Awake(go);
         // Used as the slider maximum; a SpeedUpTime of 12 × SpeedUpTime fills the bar.
-        m_CurSpeedTime = GameDefine.SpeedUpTime * bucketCount;
+        m_MaxSpeedTime = GameDefine.SpeedUpTime * bucketCount;
         m_BuySpeedDiamond = GameDefine.BuySpeedDiamond;
         registCompents();
     }
@@ -106,7 +106,7 @@ public class UISpeed : UIPage
         m_TimeText.text = Util.ChageSecondsToMinutes((int)Global.gPlayerData.SpeedUpTime);
         if (Global.gPlayerData.SpeedUpTime > 0)
         {
-            m_Slider.value = Global.gPlayerData.SpeedUpTime / m_CurSpeedTime;
+            m_Slider.value = Global.gPlayerData.SpeedUpTime / m_MaxSpeedTime;
             // Uses a fixed key, so repeated calls target the same timer rather than creating a new
             // one each time.
             TimerMgr.Instance.AddTimerRepeat("speedTimeKey", 1f, UpdateTime);
@@ -120,7 +120,7 @@ public class UISpeed : UIPage
     private void UpdateTime()
     {
         m_TimeText.text = Util.ChageSecondsToMinutes((int)Global.gPlayerData.SpeedUpTime);
-        m_Slider.value = Global.gPlayerData.SpeedUpTime / m_CurSpeedTime;
+        m_Slider.value = Global.gPlayerData.SpeedUpTime / m_MaxSpeedTime;
 
         // Stops ticking when time runs out and shows a zero reading in place of any negative
         // value.
