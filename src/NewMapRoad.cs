@@ -258,8 +258,7 @@ public partial class NewMapRoad
         RoadDesc descData = Game.TableMgr.GetInstance().GetRoadDesc(mapLevel);
         decimal earnUpData = PowerUpMgr.getEarnings(UIGameMain.Instance.m_MergeCarMgr._curArrItem);
         // The success reward is the car earnings times 3 times the table reward for the level.
-        decimal reward = earnUpData * 3 * descData.reward;
-        return reward;
+        return earnUpData * 3 * descData.reward;
     }
 
     public decimal GetCurMapFailReward()
@@ -338,9 +337,9 @@ public partial class NewMapRoad
                 needCorner = false;
                 MapGrid cornerGrid;
                 if (curGrid.dir == E_MapGridDir.Forward)
-                    cornerGrid = CreateResurgenceGrid(curGrid, curGrid.width, 36);
+                    cornerGrid = CreateResurgenceGrid(curGrid, curGrid.width, GameDefine.Resurgence_Left_Length);
                 else
-                    cornerGrid = CreateResurgenceGrid(curGrid, Math.Max(8, curGrid.width), 12 * 3 * 2);
+                    cornerGrid = CreateResurgenceGrid(curGrid, Math.Max(GameDefine.Resurgence_Right_Width_Min, curGrid.width), GameDefine.Resurgence_Right_Length);
 
                 lastGrid = ShowMapGrid(cornerGrid, lastGrid, gridGap);
             }
@@ -614,7 +613,7 @@ public partial class NewMapRoad
     /// <returns></returns>
     private MapGrid CreateResurgenceGrid(MapGrid firstGrid, float width, float length)
     {
-        return new MapGrid(firstGrid.index, firstGrid.groupId, firstGrid.innerIndex, firstGrid.gridIndex, 1, E_MapGridDir.Forward, width, length, firstGrid.height,
+        return new MapGrid(firstGrid.index, firstGrid.groupId, firstGrid.innerIndex, firstGrid.gridIndex, GameDefine.Left_Normal_Grid_ResId, E_MapGridDir.Forward, width, length, firstGrid.height,
         firstGrid.aligne, firstGrid.liftHeight);
     }
 

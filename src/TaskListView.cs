@@ -44,7 +44,7 @@ public class TaskListView : MonoBehaviour
 {
     public List<TaskDesc> datas;
     protected VerticalScrollMove _UiList;
-    protected int curType = 1;
+    protected int curType = (int)TaskTypeEnum.EveryDay;
 
     protected virtual void OnInit()
     {

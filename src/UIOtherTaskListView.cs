@@ -5,7 +5,7 @@ public class UIOtherTaskListView : TaskListView
 {
     protected override void  OnInit()
     {
-        curType = 2;
+        curType = (int)TaskTypeEnum.Achievement;
     }
 
     protected override void OnStart()
