@@ -118,7 +118,6 @@ public class TaskItem : ItemCell
 
 
         int curNum;
-        int maxTempNum;
         bool isGet;
 
         if (Global.gPlayerData.TaskInfoDic.ContainsKey(taskData.ID))
@@ -145,16 +144,16 @@ public class TaskItem : ItemCell
         // comm_award is "type|amount": type 1 pays coins, 2 pays diamonds; any other type keeps
         // the previous curState.
         string[] awards = taskData.comm_award.Split('|');
-        int state = int.Parse(awards[0]);
+        int awardType = int.Parse(awards[0]);
         awardCount = int.Parse(awards[1]);
         priceText.FormatCoin(awardCount);
 
-        if (state == 1)
+        if (awardType == 1)
         {
             curState = ShopLockEnum.Coin;
             diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/money");
         }
-        else if (state == 2)
+        else if (awardType == 2)
         {
             curState = ShopLockEnum.Diamond;
             diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/diamond");

@@ -23,19 +23,19 @@ public class UICountDown : UIPage
 
     void TweenText()
     {
-        float n = 2;
+        float scale = 2;
         // Each number shrinks from scale 2 to 1 over 0.5 s.
         Tween tween = DOTween.To( () =>
            {
-               return n;
+               return scale;
            }, ( x ) =>
             {
-                n = x;
+                scale = x;
             }, 1f, 0.5f );
         tween.SetEase( Ease.InSine );
         tween.OnUpdate( () =>
          {
-             m_TimeText.transform.localScale = new Vector3( n, n, n );
+             m_TimeText.transform.localScale = new Vector3( scale, scale, scale );
          } );
         SoundMgr.GetInstance().Play2DSound( AudioType.Start01 );
     }

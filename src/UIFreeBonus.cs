@@ -75,10 +75,10 @@ public class UIFreeBonus : UIPage {
         // The int overload's upper bound is exclusive, so rand is always below all and some row is
         // reached while all is positive.
         int rand = UnityEngine.Random.Range(0, all);
-        int mid = 0;
+        int weightSum = 0;
         for (int i = 0; i < list.Count; i++) {
-            mid += list[i].weigth;
-            if (rand < mid) {
+            weightSum += list[i].weigth;
+            if (rand < weightSum) {
                 return list[i].id;
             }
         }
@@ -89,8 +89,8 @@ public class UIFreeBonus : UIPage {
         ThirdPartMgr.GetInstance().ShowRewardedAd(OnRewardResult);
     }
     bool isGetReward;
-    private void OnRewardResult(bool obj) {
-        if (obj) {
+    private void OnRewardResult(bool isSuccess) {
+        if (isSuccess) {
             // Set before closing so Hide, which reads it, shows the hint for this reward.
             isGetReward = true;
             OnCloseClick(null);

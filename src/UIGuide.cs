@@ -35,7 +35,7 @@ public class UIGuide : UIPage
     /// <summary>
     /// Off-screen offset that hides the page, background and finger without deactivating them.
     /// </summary>
-    private Vector3 pos = new Vector3(5000, 0, 0);
+    private Vector3 offScreenPos = new Vector3(5000, 0, 0);
 
     public UIGuide() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
     {
@@ -119,8 +119,8 @@ public class UIGuide : UIPage
                     // The background stops catching clicks and moves off-screen with the finger,
                     // so the player can steer.
                     bgImg.raycastTarget = false;
-                    bgImg.transform.localPosition = pos;
-                    fingerImg.transform.localPosition = pos;
+                    bgImg.transform.localPosition = offScreenPos;
+                    fingerImg.transform.localPosition = offScreenPos;
                     txtPos.y = 287;
 
                     if (_guideData.isDown)
@@ -237,7 +237,7 @@ public class UIGuide : UIPage
             }
 
             EndLastGuide();
-            transform.localPosition = pos;
+            transform.localPosition = offScreenPos;
         }
     }
 }

@@ -71,12 +71,12 @@ public class UILevelUp : UIPage
         }
         _LvText.text = (Global.gPlayerData.iPlayerLv).ToString();
 
-        UserLevelDataDesc curLevelConfig = Game.TableMgr.GetInstance().GetUserLevelDataDesc(Global.gPlayerData.iPlayerLv - 1);
+        UserLevelDataDesc prevLevelConfig = Game.TableMgr.GetInstance().GetUserLevelDataDesc(Global.gPlayerData.iPlayerLv - 1);
         UserLevelDataDesc levelConfig = Game.TableMgr.GetInstance().GetUserLevelDataDesc(Global.gPlayerData.iPlayerLv);
 
         // The carport reward is the growth in max_plane from the previous level to this one, for
         // example 8 to 10 gives +2.
-        int carPos = levelConfig.max_plane - curLevelConfig.max_plane;
+        int carPos = levelConfig.max_plane - prevLevelConfig.max_plane;
         rewardMoney = levelConfig.level_up_reward;
         rewardDiamond = levelConfig.reward_diamond;
         // The double-reward button shows only when there are coins or diamonds to double.
@@ -95,8 +95,8 @@ public class UILevelUp : UIPage
         if (rewardMoney > new decimal(0))
         {
             rewardImgs[1].SetActive(true);
-            string s = ExtendTool.GetFormatCoin(rewardMoney, 2);
-            rewardImgs[1].UpdateInfo("jinbid", "+" + s, "Coin");
+            string moneyText = ExtendTool.GetFormatCoin(rewardMoney, 2);
+            rewardImgs[1].UpdateInfo("jinbid", "+" + moneyText, "Coin");
             _btnVideo.gameObject.SetActive(true);
         }
         else

@@ -22,9 +22,9 @@ public class UIWheelsurf : UIPage
     private List<SpinItem> m_SpinItemList = new List<SpinItem>();
     private List<PrizeDesc> prizeList;
     /// <summary>
-    /// Sum of all prize weights; the draw range is [0, weight).
+    /// Sum of all prize weights; the draw range is [0, totalWeight).
     /// </summary>
-    private int weight;
+    private int totalWeight;
     private int curLuckDrawNum;
     /// <summary>
     /// False while the wheel is spinning; spin, ad and close clicks are ignored until it turns
@@ -55,10 +55,10 @@ public class UIWheelsurf : UIPage
     }
     private void setRewardData()
     {
-        weight = 0;
+        totalWeight = 0;
         for (int i = 0; i < prizeList.Count; i++)
         {
-            weight += prizeList[i].weight;
+            totalWeight += prizeList[i].weight;
         }
     }
     private void InitData()
@@ -202,14 +202,14 @@ public class UIWheelsurf : UIPage
         System.Random random = new System.Random();
         // Weighted pick: with weights 50, 30, 20, a roll of 60 passes 50 and falls under 80, so
         // rewardId is 2; ids are 1-based.
-        int randomNumber = random.Next(0, weight);
-        int num = prizeList.Count;
-        int add = 0;
-        for (int i = 0; i < num; i++)
+        int randomNumber = random.Next(0, totalWeight);
+        int prizeCount = prizeList.Count;
+        int weightSum = 0;
+        for (int i = 0; i < prizeCount; i++)
         {
             PrizeDesc item = prizeList[i];
-            add += item.weight;
-            if (randomNumber < add)
+            weightSum += item.weight;
+            if (randomNumber < weightSum)
             {
                 rewardId = i + 1;
                 break;
@@ -218,21 +218,21 @@ public class UIWheelsurf : UIPage
         Debug.Log("获得的奖励ID" + rewardId);
         float sum_stop_time = 0.5f;
         int add_round_num = 3;
-        int onesAngle = 360 / num;
+        int onesAngle = 360 / prizeCount;
         // onesAngle / 360 is integer division and is zero for six slots, so the duration is 0.5 *
         // 3 = 1.5 seconds.
         float between_duration = sum_stop_time * (add_round_num + onesAngle / 360);
         // 12 extra slots are two full turns on a six-slot wheel before landing on the prize; e.g.
         // rewardId 2 gives 13 * 60 = 780 degrees.
-        float currentAngle = (rewardId + 12 - 1) * onesAngle;
+        float targetAngle = (rewardId + 12 - 1) * onesAngle;
 
-        float front = 0;
+        float angle = 0;
         m_IsComplete = false;
 
-        DOTween.To(() => front, x => front = x, currentAngle, between_duration)
+        DOTween.To(() => angle, x => angle = x, targetAngle, between_duration)
             .SetEase(Ease.InOutSine).OnUpdate(() =>
             {
-            m_SpinBase02Image.transform.rotation = Quaternion.Euler(0, 0, front % 360);
+            m_SpinBase02Image.transform.rotation = Quaternion.Euler(0, 0, angle % 360);
             }).OnComplete(() =>
             {
                 SoundMgr.GetInstance().Play2DSound(AudioType.GetAward);
