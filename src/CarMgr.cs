@@ -111,7 +111,7 @@ public class CarMgr
     /// <summary>
     /// 创建AI飞机
     /// </summary>
-    public void CreateAICar(Vector3 vPos, bool isDown, bool setCamera, int Id = -1, bool isTest = false,float moveSpeed = 0,float downSpeed = 0,float changeVal = -1)
+    public void CreateAICar(Vector3 vPos, bool isDown, bool setCamera, int Id = -1, bool isTest = false,float moveSpeed = 0,float driftSpeed = 0,float speedAfterDriftPercent = -1)
     {
         if (CarDescList == null)
         {
@@ -143,10 +143,10 @@ public class CarMgr
 
         if (moveSpeed > 0)
             mCar.MoveSpeed = moveSpeed;
-        if(downSpeed > 0)
-            mCar.DriftSpeed = downSpeed;
-        if(changeVal >= 0)
-            mCar.SpeedAfterDriftPercent = changeVal;
+        if(driftSpeed > 0)
+            mCar.DriftSpeed = driftSpeed;
+        if(speedAfterDriftPercent >= 0)
+            mCar.SpeedAfterDriftPercent = speedAfterDriftPercent;
         if(isTest)
         {
             m_CurCar = mCar;
@@ -214,7 +214,7 @@ public class CarMgr
     { //计算当前关卡进度，向下取整
         float carRunLength = m_CurCar.curRunLength - NewMapRoad.Inst().GetStartLength();
         float curLength = carRunLength + NewMapRoad.Inst().DefaultFinishLength;
-        float totalLength = (float)NewMapRoad.Inst().LevelTotalLength;
+        float totalLength = NewMapRoad.Inst().LevelTotalLength;
 
         return System.Math.Min(100, System.Math.Floor((curLength / totalLength) * 100));
     }

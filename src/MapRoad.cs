@@ -105,8 +105,7 @@ public class MapRoad
         int mapLevel = Global.gPlayerData.iMapLevel;
         RoadDesc descData = Game.TableMgr.GetInstance().GetRoadDesc(mapLevel);
         decimal earnUpData = PowerUpMgr.getEarnings(UIGameMain.Instance.m_MergeCarMgr._curArrItem);
-        decimal reward = earnUpData * 3 * descData.reward;
-        return reward;
+        return earnUpData * 3 * descData.reward;
     }
 
     public decimal GetCurMapFailReward()

@@ -74,8 +74,8 @@ public class ShopItem : ItemCell
 	void RewardResut(bool isSuccess){
 		if (isSuccess) {
 			Global.gPlayerData.fFreeGetCarTime += GameDefine.FreeGetCarTime;
-			int showIndex = Global.gPlayerData.iMaxLockedCarId; ;
-			CarDesc shopData = TableMgr.GetInstance ().GetCarDesc (showIndex);
+			int maxLockedID = Global.gPlayerData.iMaxLockedCarId; ;
+			CarDesc shopData = TableMgr.GetInstance ().GetCarDesc (maxLockedID);
 
 			EventManager.Trigger<int>(EventEnum.RefreshFreeGetCar, shopData.bonusCar_level);
 			EventManager.Trigger (EventEnum.RefreshShopRedPoint);
@@ -196,8 +196,8 @@ public class ShopItem : ItemCell
 
         iconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Shadow/shadow_" + carData.icon);
         nameText.SetText(carData.name);
-        var tempMoneyPirce = PowerUpMgr.getShopPirce(carData.ID) * (decimal)(1 - ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Discount));
-        var tempDiamondPirce = carData.buy_diamond;
+        var moneyPrice = PowerUpMgr.getShopPirce(carData.ID) * (decimal)(1 - ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Discount));
+        var diamondPrice = carData.buy_diamond;
         int maxLockedID = Global.gPlayerData.iMaxLockedCarId;  //当前已解锁的最高车辆ID
         var shopData = TableMgr.GetInstance().GetCarDesc(maxLockedID); 
         //判断价格类型
@@ -212,10 +212,10 @@ public class ShopItem : ItemCell
         {
             case ShopLockEnum.Coin:
                 diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/money");
-                priceText.FormatCoin(tempMoneyPirce,2);
+                priceText.FormatCoin(moneyPrice,2);
                 // In coin mode the button is disabled when the player cannot afford the discounted
                 // price.
-                shopButton.interactable = Global.gPlayerData.JudgeMoneyIsFull(tempMoneyPirce);
+                shopButton.interactable = Global.gPlayerData.JudgeMoneyIsFull(moneyPrice);
 
                 float value = ShopMgr.GetInstance().GetOtherShopBuff(ShopItemEffectType.Discount);
                 if (value > 0)
@@ -227,7 +227,7 @@ public class ShopItem : ItemCell
                 break;
             case ShopLockEnum.Diamond:
                 diamondIconImg.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/diamond");
-                priceText.FormatCoin(tempDiamondPirce,2);
+                priceText.FormatCoin(diamondPrice,2);
                 break;
             case ShopLockEnum.UnLock://未解锁车
 				// A car that is not for sale but has an ID within the unlocked range keeps its

@@ -42,8 +42,8 @@ public class SoundMgr
         //初始化声音对象
         for (int i = 0; i < cfg_initSoundSourceNum; i++)
         {
-            UnityEngine.AudioSource as1 = m_SourceObj.AddComponent<UnityEngine.AudioSource>();
-            SourceList.Add(as1);
+            UnityEngine.AudioSource source = m_SourceObj.AddComponent<UnityEngine.AudioSource>();
+            SourceList.Add(source);
         }
     }
 
@@ -98,10 +98,10 @@ public class SoundMgr
         if (m_SoundDict.TryGetValue(eType, out clip) && clip != null)
         {
             // Stops only the first source playing this clip.
-            var o = SourceList.Find(p => p.clip == clip && p.isPlaying == true);
-            if (o != null)
+            var source = SourceList.Find(p => p.clip == clip && p.isPlaying == true);
+            if (source != null)
             {
-                o.Stop();
+                source.Stop();
             }
         }
     }

@@ -51,7 +51,7 @@ public class ThirdPartTTAds : MonoBehaviour
     {
         if (g_Instance == null)
         {
-            g_Instance = (ThirdPartTTAds)(new GameObject(typeof(ThirdPartTTAds).Name)).AddMissingComponent<ThirdPartTTAds>();
+            g_Instance = (new GameObject(typeof(ThirdPartTTAds).Name)).AddMissingComponent<ThirdPartTTAds>();
             g_Instance.transform.parent = trans;
 #if UNITY_ANDROID
             g_Instance.InitSDKAndroid();
@@ -431,13 +431,13 @@ public class ThirdPartTTAds : MonoBehaviour
     /// <summary>
     /// 激励视频广告回调 
     /// </summary>
-    /// <param name="b">验证结果</param>
-    /// <param name="i">奖励数量</param>
-    /// <param name="s">奖励名称</param>
-    public void onRewardVideoVerify(bool b, int i, string s)
+    /// <param name="rewardVerify">验证结果</param>
+    /// <param name="rewardAmount">奖励数量</param>
+    /// <param name="rewardName">奖励名称</param>
+    public void onRewardVideoVerify(bool rewardVerify, int rewardAmount, string rewardName)
     {
         Debug.Log("onRewardVideoVerify");
-        m_bCanReward = b;
+        m_bCanReward = rewardVerify;
     }
 
 
@@ -553,9 +553,7 @@ public class ThirdPartTTAds : MonoBehaviour
             Debug.Log("onRewardVideoonVerify param error");
             return;
         }
-        bool bTemp = false;
-        bTemp = System.Convert.ToBoolean(paramList[0]);
-        onRewardVideoVerify(bTemp, System.Convert.ToInt32(paramList[1]), paramList[2]);
+        onRewardVideoVerify(System.Convert.ToBoolean(paramList[0]), System.Convert.ToInt32(paramList[1]), paramList[2]);
     }
     /// <summary>
     /// 全屏视频加载失败回调转换

@@ -34,8 +34,8 @@ public class UIFreeMoney : UIPage {
         ThirdPartMgr.GetInstance().ShowRewardedAd(OnRewardResult);
     }
 
-    private void OnRewardResult(bool obj) {
-        if (obj) {
+    private void OnRewardResult(bool isSuccess) {
+        if (isSuccess) {
             GetReward();
             PageMgr.ClosePage<UIFreeMoney>();
         }
@@ -62,9 +62,9 @@ public class UIFreeMoney : UIPage {
             Global.gPlayerData.FreeGetCoinNum = 0;
         }
         // Held as float so the division by two is floored explicitly below.
-        float num = Global.gPlayerData.FreeGetCoinNum;
+        float claimCount = Global.gPlayerData.FreeGetCoinNum;
         decimal price = PowerUpMgr.getShopPirce(PowerUpMgr.getShopLockCarId());
-        int mutl = (int)Mathf.Floor(num / 2);
+        int mutl = (int)Mathf.Floor(claimCount / 2);
         if (mutl > 0) {
             //这里的0.5和0.3代表着每累计领取两次下一次领取金币减半
             float[] levels = new float[] { 0.5f, 0.3f };

@@ -16,7 +16,7 @@ public class UIMask : UIPage
     /// <summary>
     /// Rotation step of -10 degrees around Z per timer tick.
     /// </summary>
-    private Vector3 pos = new Vector3(0, 0, -10);
+    private Vector3 rotateStep = new Vector3(0, 0, -10);
 
     public override void Awake(GameObject go)
     {
@@ -42,7 +42,7 @@ public class UIMask : UIPage
 
     void Update()
     {
-        m_LoadImg.transform.Rotate(pos);
+        m_LoadImg.transform.Rotate(rotateStep);
     }
 
     public override void Hide()

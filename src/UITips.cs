@@ -38,7 +38,7 @@ public class UITips : UIPage
         m_ContentText.SetText((string) m_data);
 
 
-        float front = StartH;
+        float posY = StartH;
         // IsPlayTween stays true from the start of the slide until HideTips, one second after the
         // slide ends.
         TipsMgr.GetInstance().IsPlayTween = true;
@@ -49,10 +49,10 @@ public class UITips : UIPage
             m_FinishTween.Kill();
         }
         
-        m_FinishTween = DOTween.To(() => front, x => front = x, EndH, 0.3f)
+        m_FinishTween = DOTween.To(() => posY, x => posY = x, EndH, 0.3f)
             .SetEase(Ease.InSine).OnUpdate(() =>
             {
-                m_BgGameTrans.localPosition = new Vector3(0, front, 0);
+                m_BgGameTrans.localPosition = new Vector3(0, posY, 0);
             }).OnComplete(() =>
             {
                TimerMgr.Instance.AddTimer("DelayHideTips", 1, HideTips);
