@@ -210,12 +210,12 @@ public class CarItem
 
     public void DestroyGun()
     {
-        var arry = transform.GetComponentsInChildren<Game.PlayEffect>();
-        if ( arry != null )
+        var effects = transform.GetComponentsInChildren<Game.PlayEffect>();
+        if ( effects != null )
         {
-            for ( int i = 0; i < arry.Length; i++ )
+            for ( int i = 0; i < effects.Length; i++ )
             {
-                UnityEngine.Object.Destroy( arry[i].gameObject );
+                UnityEngine.Object.Destroy( effects[i].gameObject );
             }
         }
 
@@ -497,8 +497,8 @@ public class CarItem
     /// <summary>
     /// 以宝箱形式放入车辆
     /// </summary>
-    /// <param name="gunid"></param>
-    public void ActiveGuns( CacheCarData gunid )
+    /// <param name="carData"></param>
+    public void ActiveGuns( CacheCarData carData )
     {
         if ( ishaveGuns == false )
         {
@@ -511,9 +511,9 @@ public class CarItem
         
         // A car placed this way may arrive closed. Its level badge and icon stay hidden until it
         // opens.
-        m_CarBoxIsOpen = gunid.IsOpen;
-        curgunid = gunid.carId;
-        Global.gPlayerData.curItemCarId[index] = gunid.carId;
+        m_CarBoxIsOpen = carData.IsOpen;
+        curgunid = carData.carId;
+        Global.gPlayerData.curItemCarId[index] = carData.carId;
 
         UpdateEarnings();
 
@@ -522,7 +522,7 @@ public class CarItem
         m_LvBg.gameObject.SetActive( false );
 
         string effName = null;
-        switch( gunid.BoxType )
+        switch( carData.BoxType )
         {
             case CarBoxType.Type01:
                 effName = "typeBox_1";

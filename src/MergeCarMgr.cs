@@ -186,12 +186,12 @@ public class MergeCarMgr
         int leftWork = CurGunItemCount;
         for (int y = 0; y < ColMax; y++)
         {
-            int tempCount = leftWork > counts ? counts : leftWork;
+            int rowCount = leftWork > counts ? counts : leftWork;
 
             leftWork = leftWork - counts < 0 ? leftWork : leftWork - counts;
 
             float itemScale = 1.5f;
-            switch (tempCount)
+            switch (rowCount)
             {
                 case 1:
                     itemScale = 2f;
@@ -211,7 +211,7 @@ public class MergeCarMgr
             }
 
             //计算锚位置
-            float totalWidth = itemRT.rect.width * itemScale * tempCount + gap * (tempCount + 1);
+            float totalWidth = itemRT.rect.width * itemScale * rowCount + gap * (rowCount + 1);
             itemPos.x = -totalWidth / 2;
             itemPos.y = TopOffset + y * heightSpace;
             for (int x = 0; x < counts; x++)
@@ -260,9 +260,9 @@ public class MergeCarMgr
 
     }
 
-    public void CreateItem(CacheCarData gunid, System.Action<CarItem> cb)
+    public void CreateItem(CacheCarData carData, System.Action<CarItem> cb)
     {
-        RandIndexCreateItem(gunid, cb);
+        RandIndexCreateItem(carData, cb);
     }
     //重载创建函数
     public void CreateItem(int gunid, System.Action<CarItem> cb)
@@ -272,7 +272,7 @@ public class MergeCarMgr
     /// <summary>
     /// 随机创建车函数
     /// </summary>
-    private void RandIndexCreateItem(CacheCarData gunid, System.Action<CarItem> cb)
+    private void RandIndexCreateItem(CacheCarData carData, System.Action<CarItem> cb)
     {
         List<int> carList = new List<int>();
         int isCreateAbleCarsLength = 0;
@@ -289,7 +289,7 @@ public class MergeCarMgr
         {
             isCreateAbleCarsLength = UnityEngine.Random.Range(0, isCreateAbleCarsLength);
             CarItem item = _arrayItem[carList[isCreateAbleCarsLength]];
-            item.ActiveGuns(gunid);
+            item.ActiveGuns(carData);
             carList.Clear();
 
             if (cb != null) cb(item);

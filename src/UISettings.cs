@@ -63,13 +63,13 @@ public class UISettings : UIPage {
 		if (Global.gPlayerData.PlaySound) {
 			// The slide starts from the far side (36 going to -36) rather than from the knob's
 			// current x, so a second tap during a slide restarts it from the edge.
-			float id = 36f;
+			float knobX = 36f;
 			// Only x is animated; y and z are taken from the knob at the moment of the tap.
 			Vector3 pos = m_SoundImage.transform.localPosition;
-			var tween = DOTween.To(()=> id, x=> id = x, -36, 0.2f);
+			var tween = DOTween.To(()=> knobX, x=> knobX = x, -36, 0.2f);
 			tween.SetEase(Ease.Linear);
 			tween.OnUpdate(delegate {
-				pos.x = id;
+				pos.x = knobX;
 				m_SoundImage.transform.localPosition = pos;
 			});
 			// The sprite and the ON/OFF text change only when the slide finishes.
@@ -78,12 +78,12 @@ public class UISettings : UIPage {
 				m_SoundTxt.text = "ON";
 			});
 		} else {
-			float id = -36f;
+			float knobX = -36f;
 			Vector3 pos = m_SoundImage.transform.localPosition;
-			var tween = DOTween.To(()=> id, x=> id = x, 36, 0.2f);
+			var tween = DOTween.To(()=> knobX, x=> knobX = x, 36, 0.2f);
 			tween.SetEase(Ease.Linear);
 			tween.OnUpdate(delegate {
-				pos.x = id;
+				pos.x = knobX;
 				m_SoundImage.transform.localPosition = pos;
 			});
 			tween.OnComplete(delegate {
@@ -100,12 +100,12 @@ public class UISettings : UIPage {
 		// Same flip-then-animate order as the sound switch, using the same -36/36 knob positions.
 		Global.gPlayerData.IsShake = !Global.gPlayerData.IsShake;
 		if (Global.gPlayerData.IsShake) {
-			float id = 36f;
+			float knobX = 36f;
 			Vector3 pos = m_ShakeImage.transform.localPosition;
-			var tween = DOTween.To(()=> id, x=> id = x, -36, 0.2f);
+			var tween = DOTween.To(()=> knobX, x=> knobX = x, -36, 0.2f);
 			tween.SetEase(Ease.Linear);
 			tween.OnUpdate(delegate {
-				pos.x = id;
+				pos.x = knobX;
 				m_ShakeImage.transform.localPosition = pos;
 			});
 			tween.OnComplete(delegate {
@@ -113,12 +113,12 @@ public class UISettings : UIPage {
 				m_ShakeTxt.text = "ON";
 			});
 		} else {
-			float id = -36f;
+			float knobX = -36f;
 			Vector3 pos = m_ShakeImage.transform.localPosition;
-			var tween = DOTween.To(()=> id, x=> id = x, 36, 0.2f);
+			var tween = DOTween.To(()=> knobX, x=> knobX = x, 36, 0.2f);
 			tween.SetEase(Ease.Linear);
 			tween.OnUpdate(delegate {
-				pos.x = id;
+				pos.x = knobX;
 				m_ShakeImage.transform.localPosition = pos;
 			});
 			tween.OnComplete(delegate {

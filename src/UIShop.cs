@@ -36,10 +36,10 @@ public class UIShop : UIPage
 		m_GarageText.SetText (ELanguageType.Garage);
 		m_OtherText = RegistCompent<Text> ("Toggles/Toggle1/Label");
 		m_OtherText.SetText (ELanguageType.Other);
-		var toggle = RegistCompent<Transform> ("Toggles");
+		var toggleRoot = RegistCompent<Transform> ("Toggles");
 		// The first toggle found under Toggles starts on and the rest off, so the first tab is the
 		// default.
-		toggleArr = toggle.GetComponentsInChildren<Toggle>();
+		toggleArr = toggleRoot.GetComponentsInChildren<Toggle>();
 		for (int i = 0; i < toggleArr.Length; i++) {
 			if (i == 0) {
 				toggleArr [i].isOn = true;

@@ -51,12 +51,12 @@ public class UISpinReward : UIPage
         m_IconImage.sprite = ResourceMgr.LoadSprite("UIAtlas/Common/" + hintDesc.icon);
         ExtendTool.SetText(_NumText, hintDesc.text);
 
-        UIGameMain uIGameMain = PageMgr.allPages["UIGameMain"] as UIGameMain;
+        UIGameMain gameMain = PageMgr.allPages["UIGameMain"] as UIGameMain;
 
-        switch ((SpinTypeEnum)hintDesc.type)
+        switch (hintDesc.type)
         {
             case SpinTypeEnum.Time:
-               List<CarItem> allItems = uIGameMain.m_MergeCarMgr._curArrItem;
+               List<CarItem> allItems = gameMain.m_MergeCarMgr._curArrItem;
                 // hintDesc.num counts hours of earnings; for example, num 2 pays 7200 seconds
                 // times the per-second earnings of the cars on the board.
                 float cacuTimeTotal = 3600 * hintDesc.num;
