@@ -51,7 +51,7 @@ public class ThirdPartTTAds : MonoBehaviour
     {
         if (g_Instance == null)
         {
-            g_Instance = (new GameObject(typeof(ThirdPartTTAds).Name)).AddMissingComponent<ThirdPartTTAds>();
+            g_Instance = new GameObject(typeof(ThirdPartTTAds).Name).AddMissingComponent<ThirdPartTTAds>();
             g_Instance.transform.parent = trans;
 #if UNITY_ANDROID
             g_Instance.InitSDKAndroid();

@@ -53,8 +53,8 @@ public class ShopOtherItem : ItemCell
         if (Global.gPlayerData.JudgeMoneyIsFull(itemData.item.price))
         {
             Global.gPlayerData.ConsumeMoney(itemData.item.price); // 购买成功 扣除相应的金币
-                                                                 // 执行购买后的物品
-                                                                 // 加一个购买的计数
+                                                                  // 执行购买后的物品
+                                                                  // 加一个购买的计数
             if (Global.gPlayerData.buyItemDic.ContainsKey(itemData.item.ID))
             {
                 Global.gPlayerData.buyItemDic[itemData.item.ID] ++;
